@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Security.Cryptography;
+public class LeaderBoardManager : MonoBehaviour
+{
+    public static LeaderBoardManager Instance; 
+    [SerializeField]
+    string LEADERBOARD_SCORE_CLASSIC;
+    Texture2D savedImage;
+    // Use this for initialization
+    void Start()
+    {
+        Instance = this;
+
+
+    }
+    public void SetUp(bool isSaveGameActivated)
+    {
+    }
+    
+    /// <summary>
+    /// Connects only after the connection check reports online.
+    /// </summary>
+    public void Init()
+    {
+        StartCoroutine(MasterControl.Instance.checkInternetConnection((isConnected) =>
+        {
+            if (isConnected)
+            {
+                Connect();
+            }
+        }));
+    }
+    private void Connect()
+    {
+    }
+    private void ShowSelectUI()
+    {
+    }
+    public void Save()
+    {
+        string _data = "yolohohohohoho 123214";
+        System.Text.ASCIIEncoding.ASCII.GetBytes(_data);
+    }
+    public void Load()
+    {
+    }
+    public Texture2D getScreenshot()
+    {
+        // Create a 2D texture that is 1024x700
+        Texture2D screenshotTexture = new Texture2D(1024, 700);
+        // Integer division: for a screen width under 1024 the read height is 0.
+        screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, (Screen.width / 1024) * 700), 0, 0);
+        return screenshotTexture;
+    }
+
+    /// <summary>
+    /// 리더보드 서브밋
+    /// </summary>
+    public void ShowLeaderBoardsUI()
+    {
+        SubmitScoreClassic();
+    }
+    public void SubmitScoreClassic()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Empty component with no behaviour of its own.
+/// </summary>
+public class Moveable : MonoBehaviour
+{
+   
+    void Start()
+    {
+       
+    }
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Slicer2DLinearController : MonoBehaviour {
+        public float zPosition = 0f;
+        public bool addForce = true;
+        public float addForceAmount = 5f;
+        public bool drawSlicer = true;
+        public float lineWidth = 1f;
+        public Color slicerColor = Color.black;
+        private Pair2f linearPair = Pair2f.Zero();
+        private List<Pair2f> linearEvents = new List<Pair2f>();
+        private bool mouseDown = false;
+        public void OnRenderObject () {
+            // Draws only during a drag, with a 0.5 square marking each endpoint.
+            if (!(drawSlicer)) {
+                return;
+            }
+            if ((mouseDown)) {
+                Max2D.SetBorder(true);
+                Max2D.SetSmooth(true);
+                Max2D.SetLineWidth((lineWidth * 0.5f));
+                Max2D.SetColor(slicerColor);
+                Max2D.DrawLineSquare(linearPair.A, 0.5f, zPosition);
+                Max2D.DrawLineSquare(linearPair.B, 0.5f, zPosition);
+                Max2D.DrawLine(linearPair.A, linearPair.B, zPosition);
+            }
+            return;
+        }
+        public void LateUpdate () {
+            // Holds only a slice released in this frame.
+            linearEvents.Clear();
+            Vector2f mousePos = new Vector2f((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            // Press fixes the start point. Holding moves the end point and marks a drag in
+            // progress.
+            if (Input.GetMouseButtonDown(0)) {
+                linearPair.A.Set(mousePos);
+            }
+            if (Input.GetMouseButton(0)) {
+                linearPair.B.Set(mousePos);
+                mouseDown = true;
+            }
+            // Release is seen as a drag flag still set while the button is up, so each drag slices
+            // exactly once.
+            if ((((mouseDown) && (!(Input.GetMouseButton(0)))))) {
+                mouseDown = false;
+                LinearSlice(linearPair);
+                linearEvents.Add(linearPair);
+            }
+            return;
+        }
+        private void LinearSlice ( Pair2f slice ) {
+            List<Slice2D> slicesResult = Slicer2D.LinearSliceAll(slice, null);
+            // One force per collision point goes to every sliced piece with a Rigidbody2D, so more
+            // collision points give a bigger push. Pieces without one are skipped.
+            if (addForce) {
+                float sliceAngle = Vector2f.Atan2(slice.B, slice.A);
+                foreach ( Slice2D temp_item in slicesResult ) {
+                    foreach ( GameObject obj in temp_item.gameObjects ) {
+                        Rigidbody2D rb = obj.GetComponent<Rigidbody2D>();
+                        if ((rb)) {
+                            foreach ( Vector2f temp_item3 in temp_item.collisions ) {
+                                rb.AddForceAtPosition(new Vector2(Mathf.Cos(sliceAngle) * addForceAmount, Mathf.Sin(sliceAngle) * addForceAmount), temp_item3.Get());
+                            }
+                        }
+                    }
+                }
+            }
+            return;
+        }
+}
