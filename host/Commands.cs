@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Player input typed on the console: "call Type.Method [int]", "key Escape", "drag x1 y1 x2 y2" (world units), "texts".
+/// </summary>
+public static class Commands
+{
+    static readonly ConcurrentQueue<string> pending = new ConcurrentQueue<string>();
+
+    public static void ReadConsole()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            pending.Enqueue(line);
+        }
+    }
+
+    public static void RunPending()
+    {
+        while (pending.TryDequeue(out string line))
+        {
+            try
+            {
+                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("command failed: " + e.Message);
+            }
+        }
+    }
+
+    static void Run(string[] words)
+    {
+        float F(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        switch (words[0])
+        {
+            case "call":
+                string[] parts = words[1].Split('.');
+                Type type = typeof(Controller).Assembly.GetType(parts[0]);
+                Component target = Object.FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType);
+                MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(m => m.Name == parts[1] && m.GetParameters().Length == words.Length - 2);
+                method.Invoke(target, words.Skip(2).Select((w, i) => Convert.ChangeType(w, method.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                break;
+            case "key":
+                Input.SetKey(Enum.Parse<KeyCode>(words[1], true), true);
+                Engine.RunFrame(1f / 60);
+                Input.SetKey(Enum.Parse<KeyCode>(words[1], true), false);
+                break;
+            case "drag":
+                Drag(new Vector2(F(1), F(2)), new Vector2(F(3), F(4)));
+                break;
+            case "texts":
+                foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+                {
+                    Console.WriteLine(text.name + ": " + text.text);
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Presses the mouse at one world point, moves it over a few frames and releases it at the other.
+    /// </summary>
+    public static void Drag(Vector2 from, Vector2 to)
+    {
+        Camera camera = Camera.main;
+        for (int i = 0; i <= 5; i++)
+        {
+            Input.mousePosition = camera.WorldToScreenPoint(Vector3.Lerp(from, to, i / 5f));
+            Input.SetMouseButton(0, true);
+            Engine.RunFrame(1f / 60);
+        }
+        Input.SetMouseButton(0, false);
+        Engine.RunFrame(1f / 60);
+    }
+}

@@ -1,0 +1,6 @@
+public enum BlockMaterial
+{
+    Plastic,
+    Wood,
+    Metal
+}

@@ -1,0 +1,7 @@
+public enum BlockType
+{
+    None = 0,
+    Normal = None,
+    normal = None,
+    WHITE = None
+}

@@ -1,0 +1,9 @@
+public enum CustomEvent
+{
+    Share,
+    ShareSuccess,
+    AppInvite,
+    InviteSuccess,
+    ToFanPage,
+    LikedFanPage
+}

@@ -1,0 +1,8 @@
+public enum EffectType
+{
+    Explode,
+    ExplodeFirework,
+    StarPopUp,
+    TNT,
+    Smoke
+}

@@ -1,0 +1,7 @@
+public enum FacebookPanelType
+{
+    Share,
+    Invite,
+    Fanpage,
+    None
+}

@@ -1,0 +1,10 @@
+public enum GameMode
+{
+    normal,
+    hardest,
+    challenge,
+    halloween,
+    ocean,
+    christmas,
+    valentine
+}

@@ -1,0 +1,4 @@
+public interface IOnButtonActivated
+{
+    void Active();
+}
