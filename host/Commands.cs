@@ -7,7 +7,9 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Player input typed on the console: "call Type.Method [int]", "key Escape", "drag x1 y1 x2 y2" (world units), "texts".
+/// Player input typed on the console: "call Type.Method [int]", "key Escape", "drag x1 y1 x2 y2" (world units),
+/// "tick Toggle", "type InputField text", "focus false|true" (leaving and coming back),
+/// "touch TypeA TypeB" (the first objects with those game components come into contact), "texts".
 /// </summary>
 public static class Commands
 {
@@ -45,7 +47,8 @@ public static class Commands
             case "call":
                 string[] parts = words[1].Split('.');
                 Type type = typeof(Controller).Assembly.GetType(parts[0]);
-                Component target = Object.FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType);
+                Component target = Object.FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType)
+                    ?? Object.FindObjectsOfType<Transform>().SelectMany(t => t.GetComponentsInChildren<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
                 MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(m => m.Name == parts[1] && m.GetParameters().Length == words.Length - 2);
                 method.Invoke(target, words.Skip(2).Select((w, i) => Convert.ChangeType(w, method.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray());
                 break;
@@ -56,6 +59,19 @@ public static class Commands
                 break;
             case "drag":
                 Drag(new Vector2(F(1), F(2)), new Vector2(F(3), F(4)));
+                break;
+            case "tick":
+                Object.FindObjectsOfType<UnityEngine.UI.Toggle>().First(t => t.name == words[1]).isOn ^= true;
+                break;
+            case "type":
+                Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(f => f.name == words[1]).text = string.Join(" ", words.Skip(2));
+                break;
+            case "focus":
+                Engine.SendToAll("OnApplicationFocus", bool.Parse(words[1]));
+                break;
+            case "touch":
+                Collider2D[] pair = words.Skip(1).Select(n => Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == n).GetComponent<Collider2D>()).ToArray();
+                Engine.ReportContact(pair[0], pair[1]);
                 break;
             case "texts":
                 foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => !string.IsNullOrEmpty(t.text)))

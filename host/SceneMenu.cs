@@ -6,12 +6,15 @@ public static partial class Scenes
 {
     static MenuController BuildMenu(Transform canvas)
     {
-        MenuController menu = Make<MenuController>("Menu", canvas);
-        Set(menu, "rectTransform", Obj("MenuRect", menu.transform, true, typeof(RectTransform)).GetComponent<RectTransform>());
+        MenuController menu = Make<MenuController>("Menu", canvas, false);
+        RectTransform rect = Obj("MenuRect", menu.transform, true, typeof(RectTransform)).GetComponent<RectTransform>();
+        rect.sizeDelta = new Vector2(345f, 600f);
+        Set(menu, "rectTransform", rect);
         Set(menu, "titleTransform", Obj("TitleRect", menu.transform, true, typeof(RectTransform)).GetComponent<RectTransform>());
-        LevelButtonManager manager = Make<LevelButtonManager>("LevelButtonManager", menu.transform);
+        LevelButtonManager manager = Obj("Content", rect, true, typeof(RectTransform)).AddComponent<LevelButtonManager>();
         menu.levelButtonManager = manager;
-        Set(manager, "_transform", Obj("Content", manager.transform, true, typeof(RectTransform)).GetComponent<RectTransform>());
+        Set(manager, "_transform", manager.GetComponent<RectTransform>());
+        Set(menu, "menuHolderTransform", manager.transform);
         Transform[] holders = new Transform[Controller.TOTAL_MODE];
         for (int mode = 0; mode < holders.Length; mode++)
         {

@@ -132,7 +132,7 @@ public static partial class Scenes
     {
         if (type.Assembly == typeof(Controller).Assembly)
         {
-            Component[] existing = all.Where(type.IsInstanceOfType).ToArray();
+            Component[] existing = all.Where(type.IsInstanceOfType).Take(2).ToArray();
             if (existing.Length > 0)
             {
                 return existing.Length == 1 ? existing[0] : null;

@@ -80,7 +80,13 @@ public static partial class Scenes
         }
         controller.menuController = BuildMenu(canvas);
         controller.gameController = BuildGameplay();
+        BuildRemoteParts(managers, canvas, controller.menuController);
+        BuildTools(canvas, managers, controller.menuController, controller.gameController);
+        BuildModes(managers, canvas, controller);
+        BuildCloud(canvas, managers, controller);
+        BuildPopups(canvas, managers);
         Fill(camera.gameObject, managers.gameObject, controller.gameObject, canvas.gameObject, controller.gameController.gameObject);
+        BuildMaps(Get<Transform[]>(controller.gameController.levelGenerator, "mapHolders"));
     }
 
     static T Effect<T>(string name, Transform parent) where T : EffectAbstract

@@ -1,4 +1,5 @@
 using Firebase.Analytics;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using System;
 using System.Collections;
@@ -34,6 +35,14 @@ public class FireBaseManager : MonoBehaviour
     {
         // This resets readiness, so WaitForFetch holds again until InitializeFirebase finishes.
         isReady = false;
+        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
+        {
+            dependencyStatus = task.Result;
+            if (dependencyStatus == Firebase.DependencyStatus.Available)
+            {
+                InitializeFirebase();
+            }
+        });
     }
 
     // Handle initialization of the necessary firebase modules:
@@ -298,13 +307,18 @@ public class FireBaseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only logs and updates the status text; no request is made here.
+    /// Asks Remote Config to fetch, then sets result from the fetch's status and check after it.
     /// </summary>
     public void Fetch()
     {
         Debug.Log("Fetching data...");
         text.text = "FETCHING...";
         Debug.LogFormat("Firebase init 3", new object[] { });
+        FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(task =>
+        {
+            result = FirebaseRemoteConfig.Info.LastFetchStatus;
+            check = true;
+        });
     }
 
     public void LogLevel(int level, GameMode mode)

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Firebase;
+using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -65,13 +67,14 @@ public class LevelSaveData
 }
 
 /// <summary>
-/// Builds and applies cloud saves; the retrieve and push steps themselves do nothing.
+/// Builds and applies cloud saves, kept in the database under the user's id.
 /// </summary>
 public class FirebaseDatabaseController : MonoBehaviour
 {
     public static FirebaseDatabaseController Instance;
 
     bool isPushing = false;
+    DatabaseReference reference;
 
     void Start()
     {
@@ -80,14 +83,22 @@ public class FirebaseDatabaseController : MonoBehaviour
 
     public void Init()
     {
-
+        reference = FirebaseDatabase.DefaultInstance.RootReference;
     }
 
     public void RetrieveData(string id, string userName)
     {
-
-
-
+        reference.Child(id).GetValueAsync().ContinueWithOnMainThread(task =>
+        {
+            if (task.Result.Exists)
+            {
+                ApplySave(JsonUtility.FromJson<UserSaveData>(task.Result.GetRawJsonValue()));
+                return;
+            }
+            Controller.Instance.cloudSavingPanel.Close();
+            Controller.Instance.messagePanel.SetUp("Something's wrong", "Unable to retrieve data", "try again later");
+            Controller.Instance.messagePanel.Active();
+        });
     }
 
     void ApplySave(UserSaveData data)
@@ -183,6 +194,7 @@ public class FirebaseDatabaseController : MonoBehaviour
 
     public void PushData(UserSaveData data)
     {
+        reference.Child(data.id).SetRawJsonValueAsync(JsonUtility.ToJson(data));
     }
 
 

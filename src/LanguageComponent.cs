@@ -11,7 +11,7 @@ public class LanguageComponent : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-
+        text = GetComponent<Text>();
     }
 
     public void Change(string text)

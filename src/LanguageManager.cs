@@ -8,6 +8,8 @@ public class LanguageManager : MonoBehaviour
     public static LanguageManager Instance;
     [SerializeField]
     private LanguageComponent[] components;
+    [SerializeField]
+    private LanguageData languageData;
     void Start()
     {
         Instance = this;    
@@ -17,7 +19,7 @@ public class LanguageManager : MonoBehaviour
     {
         for (int i = 0; i < components.Length; i++)
         {
-            components[i].Change("");
+            components[i].Change(languageData[id].datas[i]);
         }
     }
 

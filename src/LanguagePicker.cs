@@ -22,7 +22,7 @@ public class LanguagePicker : MonoBehaviour
 
     public void Select(int index)
     {
-
+        LanguageManager.Instance.SetLanguage(index);
     }
 
     

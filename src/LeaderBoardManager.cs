@@ -33,6 +33,7 @@ public class LeaderBoardManager : MonoBehaviour
     }
     private void Connect()
     {
+        Social.localUser.Authenticate((bool success) => Debug.Log("Leaderboard sign-in: " + success));
     }
     private void ShowSelectUI()
     {
@@ -63,5 +64,6 @@ public class LeaderBoardManager : MonoBehaviour
     }
     public void SubmitScoreClassic()
     {
+        Social.ReportScore(PrefInfo.GetTotalStar(GameMode.normal), LEADERBOARD_SCORE_CLASSIC, (bool success) => Social.ShowLeaderboardUI());
     }
 }

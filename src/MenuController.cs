@@ -262,11 +262,11 @@ public class MenuController : MonoBehaviour, OnBack, ICleanable
             connectionCheckUI.Active();
             StartCoroutine(MasterControl.Instance.checkInternetConnection((isConnected) =>
             {
+                connectionCheckUI.Close();
                 if (isConnected)
                 {
                     this.isConnected = isConnected;
                     OpenEvent();
-                    connectionCheckUI.Close();
                 }
                 else
                 {

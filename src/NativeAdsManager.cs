@@ -44,9 +44,21 @@ public class NativeAdsManager : MonoBehaviour
 
     public void SetUp(string key)
     {
+        int id;
+        if (keyID.TryGetValue(key, out id))
+        {
+            for (int i = 0; i < banners.Count; i++)
+            {
+                banners[i].SetUp(id, prefabAds[id], adLinks_Android[id]);
+                banners[i].Show();
+            }
+            PlayerPrefs.SetString("LastNativeAd_Key", key);
+            isInit = true;
+        }
     }
 
     public void OnSelected(NativeAdBanner banner)
     {
+        Application.OpenURL(banner.link);
     }
 }

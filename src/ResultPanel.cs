@@ -217,6 +217,7 @@ public class ResultPanel : MonoBehaviour, OnBack, ICleanable
         }else{
             holderPanel.localPosition = Vector3.zero;
         }
+        fbPanel.Show();
     }
     IEnumerator MedalPop(int i)
     {

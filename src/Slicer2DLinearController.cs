@@ -35,22 +35,31 @@ public class Slicer2DLinearController : MonoBehaviour {
             // progress.
             if (Input.GetMouseButtonDown(0)) {
                 linearPair.A.Set(mousePos);
+                GameController.Instance.ui.startPosPointer.gameObject.active = GameController.Instance.ui.endPosPointer.gameObject.active = true;
             }
             if (Input.GetMouseButton(0)) {
                 linearPair.B.Set(mousePos);
                 mouseDown = true;
+                GameController.Instance.ui.UpdatePointer(linearPair.A.Get(), linearPair.B.Get());
             }
             // Release is seen as a drag flag still set while the button is up, so each drag slices
             // exactly once.
             if ((((mouseDown) && (!(Input.GetMouseButton(0)))))) {
                 mouseDown = false;
-                LinearSlice(linearPair);
+                if (GameController.Instance.levelGenerator.selectedLevelMap.CanSlice()) {
+                    LinearSlice(linearPair);
+                } else {
+                    GameController.Instance.ui.MaxWarning();
+                }
                 linearEvents.Add(linearPair);
             }
             return;
         }
         private void LinearSlice ( Pair2f slice ) {
             List<Slice2D> slicesResult = Slicer2D.LinearSliceAll(slice, null);
+            if (slicesResult.Count > 0) {
+                GameController.Instance.DoSlice();
+            }
             // One force per collision point goes to every sliced piece with a Rigidbody2D, so more
             // collision points give a bigger push. Pieces without one are skipped.
             if (addForce) {

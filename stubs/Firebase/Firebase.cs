@@ -32,12 +32,25 @@ namespace Firebase.Extensions
     {
         public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
         {
-            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+            return task.ContinueWith(t => Logged(() => continuation(t)), TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
         {
-            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+            return task.ContinueWith(t => Logged(() => continuation(t)), TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+        private static void Logged(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Engine.Exceptions.Add(e);
+                UnityEngine.Debug.LogError(e);
+            }
         }
     }
 }

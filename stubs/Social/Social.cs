@@ -37,6 +37,7 @@ namespace UnityEngine
             if (localUser.authenticated)
             {
                 ReportedScores.Add(new KeyValuePair<string, long>(board, score));
+                Debug.Log("Social.ReportScore: " + score + " to " + board);
             }
             callback?.Invoke(localUser.authenticated);
         }
@@ -46,6 +47,7 @@ namespace UnityEngine
             if (localUser.authenticated)
             {
                 LeaderboardShownCount++;
+                Debug.Log("Social.ShowLeaderboardUI");
             }
         }
     }

@@ -286,6 +286,7 @@ namespace UnityEngine
             StepCoroutines(true);
             ProcessDestroys();
             Input.EndFrame();
+            PlayerPrefs.Save();
         }
 
         private static void RunStarts()
@@ -500,9 +501,9 @@ namespace UnityEngine
                     {
                         c.destroyed = true;
                     }
-                    objects.Remove(g);
-                    behaviours.RemoveAll(b => b.gameObject == (object)g);
                 }
+                objects.RemoveAll(g => g.destroyed);
+                behaviours.RemoveAll(b => b.destroyed);
             }
             else if (obj is Component comp)
             {

@@ -180,18 +180,25 @@ namespace UnityEngine
         internal static void Reload()
         {
             values = null;
+            dirty = false;
         }
+
+        private static bool dirty;
 
         private static void Set(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
-            Save();
+            dirty = true;
         }
 
         public static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+            if (dirty)
+            {
+                Directory.CreateDirectory(Application.persistentDataPath);
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+                dirty = false;
+            }
         }
 
         public static bool HasKey(string key)
@@ -202,13 +209,13 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-            Save();
+            dirty = true;
         }
 
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
+            dirty = true;
         }
 
         public static void SetInt(string key, int value)
@@ -293,7 +300,7 @@ namespace UnityEngine
                     GameObject target = gameObject;
                     Engine.Schedule(e.Value, () =>
                     {
-                        if (target)
+                        if (target && target.activeInHierarchy)
                         {
                             target.SendMessage(e.Key);
                         }

@@ -135,6 +135,7 @@ namespace UnityEngine.SceneManagement
                 Engine.BeginBuild(info.handle);
                 builders[info.index].Value();
                 info.loaded = true;
+                Debug.Log("Loaded scene " + info.index + " (" + info.name + ")");
                 if (info.mode == LoadSceneMode.Single || activeHandle == 0)
                 {
                     activeHandle = info.handle;
