@@ -9,7 +9,8 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Player input typed on the console: "call Type.Method [int]", "key Escape", "drag x1 y1 x2 y2" (world units),
 /// "tick Toggle", "type InputField text", "focus false|true" (leaving and coming back),
-/// "touch TypeA TypeB" (the first objects with those game components come into contact), "texts".
+/// "level n [mode]" (presses level n's button), "touch TypeA TypeB" (the first objects with those game components
+/// come into contact), "texts".
 /// </summary>
 public static class Commands
 {
@@ -68,6 +69,9 @@ public static class Commands
                 break;
             case "focus":
                 Engine.SendToAll("OnApplicationFocus", bool.Parse(words[1]));
+                break;
+            case "level":
+                Controller.Instance.menuController.levelButtonManager.buttons[words.Length > 2 ? (int)Enum.Parse<GameMode>(words[2]) : 0][int.Parse(words[1]) - 1].Select();
                 break;
             case "touch":
                 Collider2D[] pair = words.Skip(1).Select(n => Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == n).GetComponent<Collider2D>()).ToArray();
