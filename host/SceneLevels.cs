@@ -13,7 +13,7 @@ public static partial class Scenes
     /// </summary>
     public static readonly List<Func<GameObject, Transform, LevelMap>> Layouts = new List<Func<GameObject, Transform, LevelMap>>
     {
-        StarLayout, MassLayout, BoxLayout, LimitedStarLayout
+        StarLayout, MassLayout, BoxLayout, LimitedStarLayout, GadgetLayout, LaserLayout
     };
 
     /// <summary>
@@ -34,6 +34,10 @@ public static partial class Scenes
                     Obj(holder, template);
                 }
                 Layouts[(level - 1) % Layouts.Count](map, template);
+                if ((GameMode)mode == GameMode.challenge)
+                {
+                    ChallengeSteps(template);
+                }
             }
         }
     }

@@ -56,7 +56,7 @@ public static partial class Scenes
         {
             Effect<ExplodeFX>("Explode", effects.transform), Effect<ParticleFireWorkEffect>("Firework", effects.transform),
             Effect<StarPopUpEffect>("StarPopUp", effects.transform), Effect<ExplodeParticleFX>("TNT", effects.transform),
-            Effect<ExplodeFX>("Smoke", effects.transform)
+            Effect<ParticleFireWorkEffect>("Smoke", effects.transform)
         });
 
         Controller controller = Make<Controller>("Controller");
@@ -85,6 +85,7 @@ public static partial class Scenes
         BuildModes(managers, canvas, controller);
         BuildCloud(canvas, managers, controller);
         BuildPopups(canvas, managers);
+        BuildHints(canvas, managers, controller.gameController.ui);
         Fill(camera.gameObject, managers.gameObject, controller.gameObject, canvas.gameObject, controller.gameController.gameObject);
         BuildMaps(Get<Transform[]>(controller.gameController.levelGenerator, "mapHolders"));
     }

@@ -37,6 +37,7 @@ public class HintManager : MonoBehaviour
             defaultTexts.Add(texts[i].text);
         for (int i = 0; i < buttonPanels.Length; i++)
             defaultSprites.Add(buttonPanels[i].sprite);
+        StartCoroutine(Counter());
     }
     /// <summary>
     /// Ticks once per second. Buttons 0-1 are hint buttons, 2 is the ad button, 3-4 are skip

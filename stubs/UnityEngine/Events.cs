@@ -1,9 +1,11 @@
-// Stand-in for Unity's events (UnityEngine.Events.UnityEvent, UnityAction).
+// Stand-in for Unity's events (UnityEngine.Events.UnityEvent, UnityEvent<T0>, UnityAction).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
@@ -29,6 +31,24 @@ namespace UnityEngine.Events
             foreach (UnityAction call in calls.ToArray())
             {
                 call();
+            }
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+            {
+                call(arg0);
             }
         }
     }

@@ -76,11 +76,24 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         private float current;
+        public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp01(value); }
+            set
+            {
+                float next = Mathf.Clamp01(value);
+                if (next != current)
+                {
+                    current = next;
+                    onValueChanged.Invoke(current);
+                }
+            }
+        }
+
+        public class SliderEvent : UnityEvent<float>
+        {
         }
     }
 }
