@@ -54,9 +54,7 @@ public static class Commands
                 method.Invoke(target, words.Skip(2).Select((w, i) => Convert.ChangeType(w, method.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray());
                 break;
             case "key":
-                Input.SetKey(Enum.Parse<KeyCode>(words[1], true), true);
-                Engine.RunFrame(1f / 60);
-                Input.SetKey(Enum.Parse<KeyCode>(words[1], true), false);
+                Press(Enum.Parse<KeyCode>(words[1], true));
                 break;
             case "drag":
                 Drag(new Vector2(F(1), F(2)), new Vector2(F(3), F(4)));
@@ -84,6 +82,16 @@ public static class Commands
                 }
                 break;
         }
+    }
+
+    /// <summary>
+    /// Holds a key (or mouse button) down for one frame and lets it go.
+    /// </summary>
+    public static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.RunFrame(1f / 60);
+        Input.SetKey(key, false);
     }
 
     /// <summary>

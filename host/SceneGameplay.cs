@@ -26,6 +26,4 @@ public static partial class Scenes
         Set(game.levelGenerator, "mapHolders", mapHolders);
         return game;
     }
-
-    static partial void BuildMaps(Transform[] mapHolders);
 }

@@ -21,7 +21,7 @@ public static partial class Scenes
     /// </summary>
     static readonly string[] Holders = { "Slice-able Objects", "Static", "StarHolder", "Hint", "Goal", "StarBox" };
 
-    static partial void BuildMaps(Transform[] mapHolders)
+    static void BuildMaps(Transform[] mapHolders)
     {
         for (int mode = 0; mode < mapHolders.Length; mode++)
         {

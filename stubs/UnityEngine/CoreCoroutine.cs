@@ -96,12 +96,10 @@ namespace UnityEngine
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        public float waitTime;
         private readonly float until;
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
             until = Time.realtimeSinceStartup + time;
         }
 

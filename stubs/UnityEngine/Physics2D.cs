@@ -275,38 +275,31 @@ namespace UnityEngine
         {
             Vector2 d = direction.normalized;
             RaycastHit2D best = new RaycastHit2D();
-            foreach (GameObject go in Engine.AllObjects())
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (!go.activeInHierarchy || go.layer == IgnoreRaycastLayer)
+                Rigidbody2D rb = c.attachedRigidbody;
+                if (c.gameObject.layer == IgnoreRaycastLayer || !c.enabled || (c.isTrigger && !queriesHitTriggers) || (rb != null && !rb.simulated))
                 {
                     continue;
                 }
-                foreach (Collider2D c in go.GetComponents<Collider2D>())
+                float t;
+                Vector2 n;
+                if (c.Contains(origin))
                 {
-                    Rigidbody2D rb = c.attachedRigidbody;
-                    if (!c.enabled || (c.isTrigger && !queriesHitTriggers) || (rb != null && !rb.simulated))
+                    if (!queriesStartInColliders)
                     {
                         continue;
                     }
-                    float t;
-                    Vector2 n;
-                    if (c.Contains(origin))
-                    {
-                        if (!queriesStartInColliders)
-                        {
-                            continue;
-                        }
-                        t = 0f;
-                        n = -d;
-                    }
-                    else if (!c.Cast(origin, d, out t, out n))
-                    {
-                        continue;
-                    }
-                    if (t <= distance && (best.collider == null || t < best.distance))
-                    {
-                        best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
-                    }
+                    t = 0f;
+                    n = -d;
+                }
+                else if (!c.Cast(origin, d, out t, out n))
+                {
+                    continue;
+                }
+                if (t <= distance && (best.collider == null || t < best.distance))
+                {
+                    best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
                 }
             }
             return best;

@@ -7,9 +7,7 @@ public class BootTests
 {
     static void Tap()
     {
-        Input.SetMouseButton(0, true);
-        Engine.RunFrame(1f / 60);
-        Input.SetMouseButton(0, false);
+        Commands.Press(KeyCode.Mouse0);
         Engine.RunFrame(1f / 60);
     }
 

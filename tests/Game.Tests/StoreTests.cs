@@ -21,9 +21,7 @@ public class StoreTests
 
     static void Escape()
     {
-        Input.SetKey(KeyCode.Escape, true);
-        Engine.RunFrame(1f / 60);
-        Input.SetKey(KeyCode.Escape, false);
+        Commands.Press(KeyCode.Escape);
         Play.Frames(0.5f);
     }
 

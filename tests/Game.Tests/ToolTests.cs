@@ -33,9 +33,7 @@ public class ToolTests
         Play.Frames(0.1f);
         hintmaker maker = Play.Find<hintmaker>();
 
-        Input.SetKey(KeyCode.V, true);
-        Play.Frames(0.02f);
-        Input.SetKey(KeyCode.V, false);
+        Commands.Press(KeyCode.V);
         Transform copy = maker.transform.GetChild(1);
         Assert.Equal("LEVEL 3", copy.name);
         Assert.True(copy.gameObject.activeSelf);
@@ -43,9 +41,7 @@ public class ToolTests
         Assert.Equal(new Vector3(1, 2, 0), copy.GetChild(0).position);
         Assert.Equal(new Vector3(-2, -1, 0), copy.GetChild(1).position);
 
-        Input.SetKey(KeyCode.C, true);
-        Play.Frames(0.02f);
-        Input.SetKey(KeyCode.C, false);
+        Commands.Press(KeyCode.C);
         Commands.Drag(new Vector2(3, 3), new Vector2(4, 4));
         Assert.Equal(new Vector3(1, 2, 0), copy.GetChild(0).position);
         Play.NoErrors();
