@@ -7,14 +7,24 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Player input typed on the console: "call Type.Method [int]", "key Escape", "drag x1 y1 x2 y2" (world units),
+/// Player input typed on the console: "call Type.Method [int]" (a public method, as a button presses it),
+/// "key Escape", "drag x1 y1 x2 y2" (world units),
 /// "tick Toggle", "type InputField text", "focus false|true" (leaving and coming back),
-/// "level n [mode]" (presses level n's button), "touch TypeA TypeB" (the first objects with those game components
+/// "level n [mode]" (presses level n's button), "touch A B" (the first objects with those game components or names
 /// come into contact), "texts".
 /// </summary>
 public static class Commands
 {
     static readonly ConcurrentQueue<string> pending = new ConcurrentQueue<string>();
+
+    /// <summary>
+    /// Answers that only the store or an ad service gives; no button presses them.
+    /// </summary>
+    static readonly string[] serviceCallbacks =
+    {
+        "MasterControl.OnPurchased", "Purchaser.ProcessPurchase", "MasterAdsController.OnRewarded", "IronSourceAdManager.OnRewarded",
+        "AdsManager.OnRewarded", "HintManager.GetMoreHint", "HintManager.GetMoreSkip"
+    };
 
     public static void ReadConsole()
     {
@@ -50,7 +60,8 @@ public static class Commands
                 Type type = typeof(Controller).Assembly.GetType(parts[0]);
                 Component target = Object.FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType)
                     ?? Object.FindObjectsOfType<Transform>().SelectMany(t => t.GetComponentsInChildren<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
-                MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).First(m => m.Name == parts[1] && m.GetParameters().Length == words.Length - 2);
+                MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).First(m => m.Name == parts[1] && m.GetParameters().Length == words.Length - 2
+                    && !serviceCallbacks.Contains(target.GetType().Name + "." + m.Name) && !(target is AdsManager && m.Name.StartsWith("Handle")));
                 method.Invoke(target, words.Skip(2).Select((w, i) => Convert.ChangeType(w, method.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray());
                 break;
             case "key":
@@ -72,7 +83,7 @@ public static class Commands
                 Controller.Instance.menuController.levelButtonManager.buttons[words.Length > 2 ? (int)Enum.Parse<GameMode>(words[2]) : 0][int.Parse(words[1]) - 1].Select();
                 break;
             case "touch":
-                Collider2D[] pair = words.Skip(1).Select(n => Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == n).GetComponent<Collider2D>()).ToArray();
+                Collider2D[] pair = words.Skip(1).Select(n => Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == n || c.name == n).GetComponent<Collider2D>()).ToArray();
                 Engine.ReportContact(pair[0], pair[1]);
                 break;
             case "texts":

@@ -54,10 +54,14 @@ public static partial class Scenes
         return map.AddComponent<LevelMap_Mode1>();
     }
 
+    /// <summary>
+    /// The slice-limit tutorial: StarLayout with a slice limit, its hint moving a pointer along the cut.
+    /// </summary>
     static LevelMap LimitedStarLayout(GameObject map, Transform template)
     {
         LevelMap level = StarLayout(map, template);
         level.sliceLimit = true;
+        Obj("Pointer", template.Find("Hint"), true, typeof(SpriteRenderer));
         return level;
     }
 
@@ -80,6 +84,14 @@ public static partial class Scenes
     /// </summary>
     static LevelMap BoxLayout(GameObject map, Transform template)
     {
+        return BoxLayout<LevelMap_Mode3>(map, template);
+    }
+
+    /// <summary>
+    /// The star box parts on a map of mode T (3 or 4), which allows one slice.
+    /// </summary>
+    static LevelMap BoxLayout<T>(GameObject map, Transform template) where T : LevelMap
+    {
         Part<Block>(template, "Slice-able Objects", "Block", 0f, 1f, 2f, 1f);
         StarBox box = Part<StarBox>(template, "StarBox", "StarBox", 0f, 2f, 1f, 1f);
         box.material = new Material { name = "StarBox" };
@@ -87,8 +99,8 @@ public static partial class Scenes
         Set(box, "ani", box.gameObject.AddComponent<Animator>());
         Part<DeliverZone>(template, "Goal", "DeliverZone", 0f, -3f, 3f, 1f).GetComponent<Collider2D>().isTrigger = true;
         Hint(template, new Vector2(0f, 2f), new Vector2(0f, 0f));
-        LevelMap_Mode3 level = map.AddComponent<LevelMap_Mode3>();
-        level.totalPossibleSlice = 1;
+        T level = map.AddComponent<T>();
+        Set(level, "totalPossibleSlice", 1);
         return level;
     }
 

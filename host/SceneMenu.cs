@@ -24,6 +24,11 @@ public static partial class Scenes
         Grid<LevelButton>(holders[0], 25, 28, false);
         Grid<HardestLevelButton>(holders[1], 9, 6, true);
         Grid<DailyChallengeLevelButton>(holders[2], 1, 26, false);
+        foreach (DailyChallengeLevelButton day in holders[2].GetComponentsInChildren<DailyChallengeLevelButton>(true))
+        {
+            Set(day, "timeText", Make<UnityEngine.UI.Text>("Time", Slot(day, "timePanel", day.transform).transform));
+            Set(day, "statusText", Make<UnityEngine.UI.Text>("Status", Slot(day, "statePanel", day.transform).transform));
+        }
         Grid<ThemedLevelButton>(holders[3], 2, 16, false);
         Grid<ThemedLevelButton>(holders[5], 2, 16, false);
         Grid<ThemedLevelButton>(holders[6], 2, 16, false);

@@ -16,14 +16,16 @@ public static partial class Scenes
         string[] modes = Enum.GetNames(typeof(GameMode));
         Transform eventButtons = Obj("EventButtons", menu.transform).transform;
         Set(menu, "eventButtonsHolder", eventButtons);
+        menu.currentEvent = GameMode.halloween;
         foreach (string mode in modes.Skip((int)GameMode.halloween))
         {
-            Make<Text>(mode + "Button", eventButtons, false).text = mode.ToUpper();
+            Make<Text>(mode + "Button", eventButtons, mode == menu.currentEvent.ToString()).text = mode.ToUpper();
         }
         ModeThemeComponent[] themes = modes.Select(mode => new ModeThemeComponent()).ToArray();
         for (int i = 0; i < themes.Length; i++)
         {
-            Set(themes[i], "components", new[] { Obj(modes[i] + " Decor", menu.transform, false) });
+            Transform decor = canvas.Find((GameMode)i == GameMode.halloween ? "Halloween" : (GameMode)i == GameMode.christmas ? "Xmas" : "");
+            Set(themes[i], "components", new[] { decor ? decor.gameObject : Obj(modes[i] + " Decor", menu.transform, false) });
         }
         Set(managers.Find("ThemeManager").GetComponent<ThemeManager>(), "componentsForTheme", themes.ToList());
 

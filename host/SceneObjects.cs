@@ -55,12 +55,12 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Mode 3: BoxLayout with a laser whose beam a mirror turns onto the star box, a pipe blowing at the box, a dead
+    /// Mode 4: BoxLayout with a laser whose beam a mirror turns onto the star box, a pipe blowing at the box, a dead
     /// zone, water, a platform on a waypoint, and a door button with its lock door.
     /// </summary>
     static LevelMap LaserLayout(GameObject map, Transform template)
     {
-        LevelMap level = BoxLayout(map, template);
+        LevelMap level = BoxLayout<LevelMap_Mode4>(map, template);
         GameObject laser = Obj("Laser", template.Find("Static"), true, typeof(LineRenderer));
         laser.tag = "Laser";
         laser.transform.localPosition = new Vector3(4f, -1.5f);

@@ -38,6 +38,7 @@ public class EventSelectionPanel : MonoBehaviour, OnBack
             MenuController.Instance.HotStart();
         }
         MenuController.Instance.SetActiveEvent(selectedMode);
+        PrefInfo.SetSelectedEvent(selectedMode);
         Close();
     }
 

@@ -64,6 +64,17 @@ public class LeaderBoardManager : MonoBehaviour
     }
     public void SubmitScoreClassic()
     {
+        if (!Social.localUser.authenticated)
+        {
+            Social.localUser.Authenticate((bool success) =>
+            {
+                if (success)
+                {
+                    SubmitScoreClassic();
+                }
+            });
+            return;
+        }
         Social.ReportScore(PrefInfo.GetTotalStar(GameMode.normal), LEADERBOARD_SCORE_CLASSIC, (bool success) => Social.ShowLeaderboardUI());
     }
 }

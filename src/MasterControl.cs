@@ -118,6 +118,11 @@ public class MasterControl : MonoBehaviour
         {
             PrefInfo.SetAd(false);
             MasterAdsController.Instance.HideBanner();
+            NativeAdsManager.Instance.HideAll();
+            foreach (AdsPlacement placement in FindObjectsOfType<AdsPlacement>(true))
+            {
+                placement.Clean();
+            }
             MenuController.Instance.Clean();
         }
     }

@@ -112,6 +112,7 @@ public class MenuController : MonoBehaviour, OnBack, ICleanable
         // topHeight must be read after the resize above, because the chapter maths in Update
         // depends on it.
         topHeight = rectTransform.sizeDelta.y;
+        SetActiveEvent(PrefInfo.GetSelectedEvent());
     }
     bool check;
     public void ExpandTitleRect()

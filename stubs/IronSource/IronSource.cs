@@ -1,4 +1,5 @@
-// Stand-in for the IronSource ad SDK (IronSource.Agent, IronSourceEvents and their types): loads always succeed.
+// Stand-in for the IronSource ad SDK (IronSource.Agent, IronSourceEvents and their types): loads succeed, unless
+// the GAME_IRONSOURCE_NO_FILL setting is set, under which nothing loads and no rewarded video is available.
 using System;
 
 public class IronSource
@@ -31,8 +32,15 @@ public class IronSource
         paused = isPaused;
     }
 
+    static bool NoFill => !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_IRONSOURCE_NO_FILL"));
+
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
+        if (NoFill)
+        {
+            IronSourceEvents.onBannerAdLoadFailedEvent?.Invoke(new IronSourceError(509, "No fill"));
+            return;
+        }
         bannerLoaded = true;
         IronSourceEvents.onBannerAdLoadedEvent?.Invoke();
     }
@@ -49,6 +57,11 @@ public class IronSource
 
     public void loadInterstitial()
     {
+        if (NoFill)
+        {
+            IronSourceEvents.onInterstitialAdLoadFailedEvent?.Invoke(new IronSourceError(509, "No fill"));
+            return;
+        }
         interstitialReady = true;
         IronSourceEvents.onInterstitialAdReadyEvent?.Invoke();
     }
@@ -72,7 +85,7 @@ public class IronSource
 
     public bool isRewardedVideoAvailable()
     {
-        return true;
+        return !NoFill;
     }
 
     public void showRewardedVideo()

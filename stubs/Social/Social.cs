@@ -30,7 +30,7 @@ namespace UnityEngine
         public static readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
         public static int LeaderboardShownCount;
 
-        public static ILocalUser localUser { get; } = new LocalUser();
+        public static ILocalUser localUser { get; internal set; } = new LocalUser();
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {

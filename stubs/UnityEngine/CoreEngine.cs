@@ -38,8 +38,15 @@ namespace UnityEngine
 
         private static int buildingScene;
 
+        /// <summary>
+        /// Ends the running game as quitting does (every awoken behaviour gets OnDestroy) and starts empty.
+        /// </summary>
         public static void Reset()
         {
+            foreach (MonoBehaviour mb in behaviours.Where(b => b.awoken && !b.destroyed).ToArray())
+            {
+                Call(mb, "OnDestroy", null);
+            }
             foreach (GameObject go in objects.ToArray())
             {
                 go.destroyed = true;
@@ -61,6 +68,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.ResetInput();
             PlayerPrefs.Reload();
+            Social.localUser = new SocialPlatforms.LocalUser();
         }
 
         internal static GameObject[] Roots(int sceneHandle)

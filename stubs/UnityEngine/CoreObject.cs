@@ -108,12 +108,12 @@ namespace UnityEngine
             return FindObjectsOfType<T>().FirstOrDefault();
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             List<T> found = new List<T>();
             foreach (GameObject go in Engine.AllObjects())
             {
-                if (go.activeInHierarchy)
+                if (includeInactive || go.activeInHierarchy)
                 {
                     found.AddRange(go.GetComponents<T>());
                 }

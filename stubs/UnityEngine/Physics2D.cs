@@ -57,17 +57,39 @@ namespace UnityEngine
             get { return GetComponentInParent<Rigidbody2D>(); }
         }
 
+        /// <summary>
+        /// The enabled colliders of other objects that the host reported in contact, or whose world shapes touch or overlap this one.
+        /// </summary>
         public int GetContacts(Collider2D[] results)
         {
             int n = 0;
-            foreach (Collider2D c in contacts)
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (n < results.Length && c && c.isActiveAndEnabled)
+                if (n < results.Length && c.enabled && c.gameObject != gameObject && (contacts.Contains(c) || Reaches(c) || c.Reaches(this)))
                 {
                     results[n++] = c;
                 }
             }
             return n;
+        }
+
+        /// <summary>
+        /// Whether a corner of the other's outline lies in this shape or one of its edges meets this shape's outline.
+        /// </summary>
+        private bool Reaches(Collider2D other)
+        {
+            foreach (Vector2[] path in other.WorldPaths())
+            {
+                for (int i = 0; i < path.Length; i++)
+                {
+                    Vector2 e = path[(i + 1) % path.Length] - path[i];
+                    if (Contains(path[i]) || Cast(path[i], e.normalized, out float t, out _) && t <= e.magnitude + 1e-4f)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         internal virtual List<Vector2[]> WorldPaths()
@@ -216,6 +238,17 @@ namespace UnityEngine
         internal override bool Contains(Vector2 p)
         {
             return (p - Center).sqrMagnitude < WorldRadius * WorldRadius;
+        }
+
+        internal override List<Vector2[]> WorldPaths()
+        {
+            Vector2[] outline = new Vector2[32];
+            for (int i = 0; i < outline.Length; i++)
+            {
+                float a = 2f * (float)Math.PI * i / outline.Length;
+                outline[i] = Center + WorldRadius * new Vector2((float)Math.Cos(a), (float)Math.Sin(a));
+            }
+            return new List<Vector2[]> { outline };
         }
 
         internal override bool Cast(Vector2 o, Vector2 d, out float t, out Vector2 normal)

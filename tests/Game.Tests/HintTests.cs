@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Reflection;
+using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,14 +11,10 @@ using Xunit;
 public class HintTests
 {
     /// <summary>
-    /// The SDK's events are static: drops the handlers earlier tests' scenes left, and the ad counters.
+    /// The SDK is static: zeroes the ad counters earlier tests left.
     /// </summary>
     static void Boot(Action<string> prepare = null)
     {
-        foreach (FieldInfo handlers in typeof(IronSourceEvents).GetFields())
-        {
-            handlers.SetValue(null, null);
-        }
         IronSource.Agent.rewardedVideosShown = IronSource.Agent.interstitialsShown = 0;
         Play.Boot(prepare);
     }
@@ -83,6 +79,41 @@ public class HintTests
         Assert.Equal("HINT", Labels()[1]);
         PressHint();
         Assert.Equal((2, true), (IronSource.Agent.rewardedVideosShown, HintShown()));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void WithNoIronSourceFillAnAdHintComesOnceThroughTheNextAdController()
+    {
+        Environment.SetEnvironmentVariable("GAME_IRONSOURCE_NO_FILL", "1");
+        try
+        {
+            Boot(_ => PrefInfo.SetTotalHint(0));
+            PlayLevel.Open(1);
+            int events = FirebaseAnalytics.Events.Count;
+            PressHint();
+            Assert.Equal((0, true, 0), (IronSource.Agent.rewardedVideosShown, HintShown(), PrefInfo.GetTotalHint()));
+            Assert.Single(FirebaseAnalytics.Events.Skip(events), e => e.StartsWith("HINT_LEVEL_"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_IRONSOURCE_NO_FILL", null);
+        }
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void AfterTheGameSceneReloadsOneRewardedVideoGivesOneReward()
+    {
+        Boot(_ => PrefInfo.SetTotalSkip(0));
+        Commands.Press(KeyCode.R);
+        Play.Frames(3.5f);
+        PlayLevel.Open(1);
+        Ui.ShowSkipPanel();
+        Play.Frames(0.5f);
+        Ui.skipPanel.UseSkip();
+        Play.Frames(2f);
+        Assert.Equal((1, true, false), (IronSource.Agent.rewardedVideosShown, Ui.result.gameObject.activeSelf, PrefInfo.IsHintUsedForThisLevel(1, GameMode.normal)));
         Play.NoErrors();
     }
 

@@ -132,6 +132,20 @@ public class LevelObjectTests
     }
 
     [Fact]
+    public void BlownTntSetsOffTheTntItsBlastReachesATenthOfASecondLater()
+    {
+        Play.Boot(_ => ModeTests.FinishNormal(4));
+        PlayLevel.Open(Level("GadgetLayout"));
+        PointEffector2D[] blast = Object.FindObjectsOfType<TNT>().Select(t => t.GetComponent<PointEffector2D>()).ToArray();
+        blast[0].GetComponent<TNT>().Blow();
+        Play.Frames(0.08f);
+        Assert.Equal((true, false), (blast[0].enabled, blast[1].enabled));
+        Play.Frames(0.02f);
+        Assert.True(blast[1].enabled);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void PipeReachesTheFirstColliderPlatformLoopsDoorButtonTogglesOnceAndWaterActsByMaterial()
     {
         Play.Boot(_ => ModeTests.FinishNormal(10));

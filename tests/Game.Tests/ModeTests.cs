@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,8 +66,9 @@ public class ModeTests
     }
 
     [Fact]
-    public void EventsWaitForLevel161AndChristmasGivesItsPresentOnce()
+    public void EventsWaitForLevel161ChristmasGivesItsPresentOnceAndThePickSurvivesARestart()
     {
+        string Shown() => Array.Find(Scenes.Get<Transform>(Menu, "eventButtonsHolder").GetComponentsInChildren<Text>(), t => t.gameObject.activeSelf).name;
         using (new TimeServer(DateTime.UtcNow))
         {
             Play.Boot();
@@ -90,8 +92,7 @@ public class ModeTests
             Assert.Equal(new[] { 0.3f, 1f, 0.3f }, Array.ConvertAll(dots, d => d.canvasAlpha));
             Assert.Equal(-200f, Scenes.Get<RectTransform>(events, "holder").localPosition.x);
             events.SelectEvent();
-            Assert.Equal(GameMode.christmas, Menu.currentEvent);
-            Assert.Equal("christmasButton", Array.Find(Scenes.Get<Transform>(Menu, "eventButtonsHolder").GetComponentsInChildren<Text>(), t => t.gameObject.activeSelf).name);
+            Assert.Equal((GameMode.christmas, "christmasButton"), (Menu.currentEvent, Shown()));
 
             int hints = PrefInfo.GetTotalHint();
             for (int visit = 0; visit < 2; visit++)
@@ -105,6 +106,10 @@ public class ModeTests
                 Menu.HotStart();
                 Play.Frames(3f);
             }
+
+            string prefs = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+            Play.Boot(folder => File.Copy(prefs, Path.Combine(folder, "playerprefs.json")));
+            Assert.Equal((GameMode.christmas, "christmasButton", true), (Menu.currentEvent, Shown(), Play.Find<XmasPanel>() != null));
         }
         Play.NoErrors();
     }

@@ -196,6 +196,17 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheLaserLevelIsModeFourAndTheBoxItsBeamPopsFinishesIt()
+    {
+        Play.Boot(_ => ModeTests.FinishNormal(5));
+        Assert.IsType<LevelMap_Mode4>(PlayLevel.Open(6));
+        Assert.Equal(("0/1", false), (PlayLevel.Hud("totalMassText"), PrefInfo.IsThisLevelUnlocked(6, GameMode.normal)));
+        Play.Frames(2f);
+        Assert.Equal(("1/1", 3), (PlayLevel.Hud("totalMassText"), PrefInfo.GetTotalStarForLevel(6, GameMode.normal)));
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void MedalsDropOnePerExtraSliceToOneAndAreNoneWhenTheTargetIsShort()
     {
         Play.NewDataFolder();

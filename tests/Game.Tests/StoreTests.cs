@@ -36,6 +36,10 @@ public class StoreTests
         Assert.Equal(hints, PrefInfo.GetTotalHint());
         Assert.True(PrefInfo.IsUsingAd());
         Assert.True(Scenes.Get<GameObject>(menu, "noadButton").activeSelf);
+        menu.settings.Active();
+        Play.Frames(0.1f);
+        menu.settings.Close();
+        Play.Frames(0.5f);
         TestStore.Paying = true;
         try
         {
@@ -51,8 +55,6 @@ public class StoreTests
         Assert.False(Scenes.Get<GameObject>(menu, "noadButton").activeSelf);
         Assert.False(Scenes.Get<GameObject>(menu, "premiumButton").activeSelf);
         Assert.False(MasterControl.Instance.ShowInterstitialAd());
-        menu.settings.Active();
-        Play.Frames(0.1f);
         Assert.False(menu.settings.GetComponentInChildren<AdsPlacement>(true).gameObject.activeSelf);
         Play.NoErrors();
     }
@@ -140,13 +142,21 @@ public class StoreTests
     }
 
     [Fact]
-    public void TheLeaderboardSubmitsTheTotalMedalsOnlineAndSaysOfflineOtherwise()
+    public void TheLeaderboardSignsInAndSubmitsTheTotalMedalsOnlineAndSaysOfflineOtherwise()
     {
         Social.ReportedScores.Clear();
         int shown = Social.LeaderboardShownCount;
         MessagePanel message;
+        Play.Offline();
+        Play.Boot();
+        Assert.False(Social.localUser.authenticated);
         using (new TimeServer(DateTime.UtcNow))
         {
+            MenuController.Instance.ShowLeaderBoard();
+            Play.Frames(0.5f);
+            Assert.Equal(new KeyValuePair<string, long>("classic_total_medals", 0), Assert.Single(Social.ReportedScores));
+            Assert.Equal(shown + 1, Social.LeaderboardShownCount);
+            Social.ReportedScores.Clear();
             Play.Boot(folder =>
             {
                 PlayerPrefs.SetInt("TotalStar_Level1", 3);
@@ -157,7 +167,7 @@ public class StoreTests
             MenuController.Instance.ShowLeaderBoard();
             Play.Frames(0.5f);
             Assert.Equal(new KeyValuePair<string, long>("classic_total_medals", 5), Assert.Single(Social.ReportedScores));
-            Assert.Equal(shown + 1, Social.LeaderboardShownCount);
+            Assert.Equal(shown + 2, Social.LeaderboardShownCount);
             Assert.False(message.gameObject.activeSelf);
         }
         MenuController.Instance.ShowLeaderBoard();
