@@ -59,7 +59,7 @@ public static class Commands
                 string[] parts = words[1].Split('.');
                 Type type = typeof(Controller).Assembly.GetType(parts[0]);
                 Component target = Object.FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType)
-                    ?? Object.FindObjectsOfType<Transform>().SelectMany(t => t.GetComponentsInChildren<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
+                    ?? Object.FindObjectsOfType<Component>(true).FirstOrDefault(type.IsInstanceOfType);
                 MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).First(m => m.Name == parts[1] && m.GetParameters().Length == words.Length - 2
                     && !serviceCallbacks.Contains(target.GetType().Name + "." + m.Name) && !(target is AdsManager && m.Name.StartsWith("Handle")));
                 method.Invoke(target, words.Skip(2).Select((w, i) => Convert.ChangeType(w, method.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray());
