@@ -10,20 +10,22 @@ using Object = UnityEngine.Object;
 /// Player input typed on the console: "call Type.Method [int]" (a public method, as a button presses it),
 /// "key Escape", "drag x1 y1 x2 y2" (world units),
 /// "tick Toggle", "type InputField text", "focus false|true" (leaving and coming back),
-/// "level n [mode]" (presses level n's button), "touch A B" (the first objects with those game components or names
-/// come into contact), "texts".
+/// "level n [mode]" (presses level n's button), "touch A B" (the first objects with those game components, or else
+/// those names, come into contact through their first collider), "texts".
 /// </summary>
 public static class Commands
 {
     static readonly ConcurrentQueue<string> pending = new ConcurrentQueue<string>();
 
     /// <summary>
-    /// Answers that only the store or an ad service gives; no button presses them.
+    /// Answers that only the store or an ad service gives, and what they call next to grant goods; no button presses them.
     /// </summary>
     static readonly string[] serviceCallbacks =
     {
         "MasterControl.OnPurchased", "Purchaser.ProcessPurchase", "MasterAdsController.OnRewarded", "IronSourceAdManager.OnRewarded",
-        "AdsManager.OnRewarded", "HintManager.GetMoreHint", "HintManager.GetMoreSkip"
+        "AdsManager.OnRewarded", "HintManager.GetMoreHint", "HintManager.GetMoreSkip", "ResultPanel.OnWatchAd", "HintManager.OnHint",
+        "HintManager.OnSkip", "GameController.SkipLevel", "MasterAdsController.HideBanner", "AdsManager.HideBanner", "IronSourceAdManager.HideBanner",
+        "AdsManager.ShowRewardedVideo", "AdsManager.ShowUnityAds", "AdsManager.ShowRewardedAdmob", "IronSourceAdManager.ShowRewardedVideo"
     };
 
     public static void ReadConsole()
@@ -83,7 +85,8 @@ public static class Commands
                 Controller.Instance.menuController.levelButtonManager.buttons[words.Length > 2 ? (int)Enum.Parse<GameMode>(words[2]) : 0][int.Parse(words[1]) - 1].Select();
                 break;
             case "touch":
-                Collider2D[] pair = words.Skip(1).Select(n => Object.FindObjectsOfType<Component>().First(c => c.GetType().Name == n || c.name == n).GetComponent<Collider2D>()).ToArray();
+                Collider2D[] pair = words.Skip(1).Select(n => (Object.FindObjectsOfType<Component>().FirstOrDefault(c => c.GetType().Name == n)
+                    ?? Object.FindObjectsOfType<Component>().First(c => c.name == n)).GetComponentInChildren<Collider2D>()).ToArray();
                 Engine.ReportContact(pair[0], pair[1]);
                 break;
             case "texts":

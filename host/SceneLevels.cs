@@ -55,13 +55,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The slice-limit tutorial: StarLayout with a slice limit, its hint moving a pointer along the cut.
+    /// The slice-limit tutorial: StarLayout with a slice limit, its hint moving a pointer along the cut
+    /// that stays through the first drag.
     /// </summary>
     static LevelMap LimitedStarLayout(GameObject map, Transform template)
     {
         LevelMap level = StarLayout(map, template);
         level.sliceLimit = true;
         Obj("Pointer", template.Find("Hint"), true, typeof(SpriteRenderer));
+        Set(template.Find("Hint").GetComponent<Hint>(), "isTutorial", true);
         return level;
     }
 

@@ -26,6 +26,10 @@ public static partial class Scenes
         {
             Transform decor = canvas.Find((GameMode)i == GameMode.halloween ? "Halloween" : (GameMode)i == GameMode.christmas ? "Xmas" : "");
             Set(themes[i], "components", new[] { decor ? decor.gameObject : Obj(modes[i] + " Decor", menu.transform, false) });
+            if ((GameMode)i == menu.currentEvent)
+            {
+                decor.gameObject.SetActive(true);
+            }
         }
         Set(managers.Find("ThemeManager").GetComponent<ThemeManager>(), "componentsForTheme", themes.ToList());
 
