@@ -164,12 +164,13 @@ public class Block : MonoBehaviour
     }
 
     /// <summary>
-    /// Only drag is restored here. gravityScale keeps whatever Watered set.
+    /// Restores drag and the gravityScale that Awake set (0 when FixedUpdate applies custom gravity).
     /// </summary>
     public void ExitWater()
     {
         rigidbody.drag = 0f;
         rigidbody.angularDrag = 0.05f;
+        rigidbody.gravityScale = gravityType != GravityType.Down ? 0 : 1;
     }
 
     /// <summary>

@@ -177,6 +177,7 @@ public class GameController : MonoBehaviour, OnBack, IOnLevelFinished, ICleanabl
             else
             {
                 CheckStuck();
+                didShowStuck = false;
 
                 if (!PrefInfo.IsThisLevelUnlocked(levelMap.levelData.level, selectedLevelData.mode))
                 {
@@ -194,6 +195,7 @@ public class GameController : MonoBehaviour, OnBack, IOnLevelFinished, ICleanabl
         else
         {
             CheckStuck();
+            didShowStuck = false;
 
             if (!PrefInfo.IsThisLevelUnlocked(levelMap.levelData.level, selectedLevelData.mode))
             {
@@ -223,6 +225,7 @@ public class GameController : MonoBehaviour, OnBack, IOnLevelFinished, ICleanabl
         }
 
         CheckStuck();
+        didShowStuck = false;
 
         if (!PrefInfo.IsThisLevelUnlocked(levelMap.levelData.level, selectedLevelData.mode))
         {
@@ -519,7 +522,7 @@ public class GameController : MonoBehaviour, OnBack, IOnLevelFinished, ICleanabl
 
     /// <summary>
     /// Each retry lowers countHint. At zero the stuck-hint panel shows once instead of restarting,
-    /// and countHint is set to 1000000 so it cannot trigger again before CheckStuck resets it.
+    /// and countHint is set to 1000000 so it cannot trigger again before a finished level resets it.
     /// </summary>
     public void Retry()
     {

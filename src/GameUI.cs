@@ -493,6 +493,21 @@ public class GameUI : MonoBehaviour, ICleanable
     }
 
     bool isPopping = false;
+    Transform popTarget;
+    Vector3 popScale;
+
+    /// <summary>
+    /// A pop cut short by deactivation puts its target back to rest and frees the flag.
+    /// </summary>
+    void OnDisable()
+    {
+        if (isPopping)
+        {
+            popTarget.localScale = popScale;
+            isPopping = false;
+        }
+    }
+
     /// <summary>
     /// One shared flag means a pop is ignored while any other pop is running, on any target.
     /// </summary>
@@ -504,6 +519,8 @@ public class GameUI : MonoBehaviour, ICleanable
         }
         isPopping = true;
         Vector3 defScale = obj.localScale;
+        popTarget = obj;
+        popScale = defScale;
         // The saved defScale is the current scale, so this coroutine must not start mid-pop or the
         // object would settle at the larger scale.
         Vector3 toScale = defScale + new Vector3(0.2f, 0.2f);

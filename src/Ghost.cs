@@ -63,9 +63,9 @@ public class Ghost : Star
         {
             _transform.GetComponentInParent<LevelMap>().Check();
         }
-        catch
+        catch (System.Exception e)
         {
-            Debug.Log("GE%@$!$");
+            Debug.Log(e.ToString());
         }
     }
 }

@@ -45,7 +45,10 @@ public class Laser : MonoBehaviour
             // Sparkle starts far off screen until Update moves it to the beam's end.
             sparkleTransform.GetComponent<ParticleFireWorkEffect>().Active(new Vector3(100, 0));
         }
-        catch { }
+        catch (Exception e)
+        {
+            Debug.Log(e.ToString());
+        }
     }
     void Update()
     {
@@ -87,9 +90,12 @@ public class Laser : MonoBehaviour
             }
         }
         while (!col.CompareTag("Collector") && bounce < bounceLimit);
-        // points always holds the start, so this never indexes an empty list; needs the sparkle
-        // from Start.
-        sparkleTransform.localPosition = points[points.Count - 1];
+        // points always holds the start, so this never indexes an empty list; without the sparkle
+        // from Start only the beam is drawn.
+        if (sparkleTransform != null)
+        {
+            sparkleTransform.localPosition = points[points.Count - 1];
+        }
         Draw();
     }
     public void OnDisable()

@@ -45,9 +45,10 @@ public class MoveablePlatform : MonoBehaviour
                 wayPoints[i] = wayPointHolder.GetChild(i - 1).position;
                 distance += Vector3.Distance(wayPoints[i], wayPoints[i - 1]);
             }
+            distance += Vector3.Distance(wayPoints[0], wayPoints[wayPoints.Length - 1]);
 
-            // Duration keeps speed constant: for example 12 units of straight-line distance at
-            // speed 3 gives 4 seconds per loop.
+            // Duration keeps speed constant: for example 12 units of straight-line distance, the
+            // closing leg back to the start included, at speed 3 gives 4 seconds per loop.
             time = distance / speed;
             init = true;
 

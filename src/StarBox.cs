@@ -228,6 +228,7 @@ public class StarBox : MonoBehaviour
     {
         rigidbody.drag = 0.0f;
         rigidbody.angularDrag = 0.05f;
+        rigidbody.gravityScale = 1.0f;
     }
 
     public void Watered()

@@ -26,7 +26,7 @@ public class TeleportPad : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D c)
     {
-        if (isChecking) return;
+        if (isChecking || !(c.CompareTag("Block") || c.CompareTag("StarBox"))) return;
         isChecking = true;
 
         StartCoroutine(DoCheck(c));

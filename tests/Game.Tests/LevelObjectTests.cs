@@ -56,7 +56,7 @@ public class LevelObjectTests
         Play.Frames(0.2f);
         Assert.False(box.gameObject.activeSelf);
 
-        // Halloween: the star box goes through the pads, a cuttable block bounces off, the touched ghost counts.
+        // Halloween: the star box goes through the pads (a ghost drifting in first is ignored), a cuttable block bounces off, the touched ghost counts.
         GameController.Instance.ui.Back();
         Play.Frames(1f);
         level = Level("GadgetLayout");
@@ -64,6 +64,7 @@ public class LevelObjectTests
         Play.Frames(1f);
         box = Play.Find<StarBox>();
         TeleportPad[] pads = Object.FindObjectsOfType<TeleportPad>();
+        Engine.ReportContact(Col<Ghost>(), Col(pads[0]));
         Engine.ReportContact(Col(box), Col(pads[0]));
         Play.Frames(0.5f);
         Assert.True(box.GetComponent<Rigidbody2D>().isKinematic && box.transform.localEulerAngles.z > 0f);
@@ -153,10 +154,10 @@ public class LevelObjectTests
         BoxCollider2D push = Play.Find<Pipe>().GetComponent<BoxCollider2D>();
         Assert.Equal((new Vector2(3.5f, 0.5f), new Vector2(1.75f, 0f)), (push.size, push.offset));
         Transform platform = Play.Find<MoveablePlatform>().transform;
-        Vector3[] path = Enumerable.Range(0, 72).Select(_ => { Engine.RunFrame(1f / 60); return platform.position; }).ToArray();
+        Vector3[] path = Enumerable.Range(0, 132).Select(_ => { Engine.RunFrame(1f / 60); return platform.position; }).ToArray();
         float[] xs = path.Select(p => System.MathF.Round(p.x, 1)).ToArray();
         Assert.Equal((-3f, 0f, -5f), (xs.Min(), xs.Max(), path.Average(p => p.y)));
-        Assert.Equal(xs.Take(12), xs.Skip(60));
+        Assert.All(Enumerable.Range(0, 12), i => Assert.Equal(path[i].x, path[i + 120].x, 2));
 
         Block block = PlayLevel.Blocks()[0];
         Animator door = Play.Find<LockDoor>().GetComponent<Animator>();
@@ -174,7 +175,7 @@ public class LevelObjectTests
                 Engine.ReportContact(Col(body), water);
                 Assert.Equal((drag, 0.1f, gravity), (rb.drag, rb.angularDrag, rb.gravityScale));
                 Engine.ReportContact(Col(body), water, true);
-                Assert.Equal((0f, 0.05f), (rb.drag, rb.angularDrag));
+                Assert.Equal((0f, 0.05f, 1f), (rb.drag, rb.angularDrag, rb.gravityScale));
             }
         }
         Play.NoErrors();

@@ -97,6 +97,18 @@ public class PlayTests
         PlayLevel.TouchStar();
         Play.Frames(2f);
         Assert.Equal((1, 3, 1), (PlayLevel.ShownMedals(), PrefInfo.GetTotalStarForLevel(1, GameMode.normal), PrefInfo.GetTotalUnlockedLevel(GameMode.normal)));
+
+        // Leaving right after a cut puts the popping slice counter back to rest, and the next cut pops it again.
+        GameController.Instance.ui.result.Retry();
+        Play.Frames(1f);
+        Transform counter = Scenes.Get<Text>(GameController.Instance.ui, "totalSliceText").transform;
+        PlayLevel.Cut();
+        GameController.Instance.ui.Back();
+        Play.Frames(1f);
+        Assert.Equal(Vector3.one, counter.localScale);
+        PlayLevel.Open(1);
+        PlayLevel.Cut();
+        Assert.True(counter.localScale.x > 1f);
         Play.NoErrors();
     }
 
