@@ -27,10 +27,10 @@ public class DailyChallengeLevelButton : LevelButton
         bool unLocked = PrefInfo.IsThisLevelUnlocked(levelData.level, mode);
         // Latest means this level is selected or the level before it is unlocked, so it is the
         // next one to play.
-        bool latestStatus = (PrefInfo.GetSelectedLevel(mode) == this.level) || PrefInfo.IsThisLevelUnlocked(this.level - 1, mode);
-        // Skips a rebuild when stars, unlock state and latest state are unchanged; canReInit tells
-        // callers whether anything changed.
-        if ((tempTotalStar == this.totalStar) && (isUnlocked == unLocked) && (latestStatus == isLatest))
+        bool latestStatus = (PrefInfo.GetSelectedLevel(mode) == levelData.level) || PrefInfo.IsThisLevelUnlocked(levelData.level - 1, mode);
+        // Skips a rebuild when stars, unlock state and latest state are unchanged and Clean has not
+        // run since; canReInit tells callers whether anything changed.
+        if (isInit && (tempTotalStar == this.totalStar) && (isUnlocked == unLocked) && (latestStatus == isLatest))
         {
             canReInit = false;
             return;
@@ -125,6 +125,7 @@ public class DailyChallengeLevelButton : LevelButton
 
         if (isSelected)
         {
+            StopAllCoroutines();
             if (gameObject.active)
                 StartCoroutine(PopUp());
             MenuController.Instance.currentSelectedLevelButtons[(int)mode] = _transform;
@@ -204,6 +205,7 @@ public class DailyChallengeLevelButton : LevelButton
 
         if (isSelected)
         {
+            StopAllCoroutines();
             if (gameObject.active)
                 StartCoroutine(PopUp());
             MenuController.Instance.currentSelectedLevelButtons[(int)mode] = _transform;

@@ -82,7 +82,10 @@ public class EventSelectionPanel : MonoBehaviour, OnBack
 
 
         }
-        canChange = true;
+        else
+        {
+            canChange = true;
+        }
     }
     public void OnRight()
     {

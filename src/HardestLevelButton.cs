@@ -35,6 +35,7 @@ public class HardestLevelButton : LevelButton
 
         if (isSelected)
         {
+            StopAllCoroutines();
             // The check guards StartCoroutine, which needs an active object.
             if (gameObject.active)
             {
@@ -104,6 +105,7 @@ public class HardestLevelButton : LevelButton
 
         if (isSelected)
         {
+            StopAllCoroutines();
             if (gameObject.active)
             {
                 StartCoroutine(PopUp());

@@ -8,7 +8,7 @@ using Base.Popup;
 
 /// <summary>
 /// One selectable level cell; SetUp caches star, unlock and latest state so repeated calls with
-/// unchanged progress skip the redraw and leave canReInit false.
+/// unchanged progress skip the redraw and leave canReInit false, until Clean drops the cache.
 /// </summary>
 public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
 {
@@ -31,6 +31,7 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
     protected Transform _transform;
     protected Vector3 defaultScale;
     protected Vector3 maxScale;
+    protected Color defaultCornerColor;
 
     public GameMode mode;
 
@@ -51,6 +52,7 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
 
         defaultScale = _transform.localScale;
         maxScale = defaultScale + new Vector3(0.1f, 0.1f);
+        defaultCornerColor = corner.color;
 
         isUnlocked = false;
         isSelected = false;
@@ -78,6 +80,7 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
         isSelected = currentLevel == level;
         if (isSelected)
         {
+            StopAllCoroutines();
             // StartCoroutine fails on an inactive object, so the pulse only starts when the button
             // is visible.
             if (gameObject.active) StartCoroutine(PopUp());
@@ -103,6 +106,8 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
         {
             stars[i].SetActive(false);
         }
+        corner.color = defaultCornerColor;
+        isInit = false;
     }
 
     public virtual void UpdatePlayerPassed(string total)
@@ -119,12 +124,10 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
       
         var newTotalStar = PrefInfo.GetTotalStarForLevel(levelData.level, mode);
         var unlocked = PrefInfo.IsThisLevelUnlocked(levelData.level, mode);
-        // Uses the serialized level field, which until the first SetUp is the prefab value rather
-        // than levelData.level.
-        var latest = PrefInfo.GetSelectedLevel(mode) == level || PrefInfo.IsThisLevelUnlocked(level - 1, mode);
+        var latest = PrefInfo.GetSelectedLevel(mode) == levelData.level || PrefInfo.IsThisLevelUnlocked(levelData.level - 1, mode);
 
         // Nothing visible changed, so the redraw is skipped; callers can read canReInit to know.
-        if (newTotalStar == totalStar && isUnlocked == unlocked && latest == isLatest) 
+        if (isInit && newTotalStar == totalStar && isUnlocked == unlocked && latest == isLatest)
         {
             canReInit = false;
             return;
@@ -135,7 +138,8 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
         isUnlocked = unlocked;
         isLatest = latest;
 
-        // Clean resets sprite, grey colour and all three stars before the new state is painted.
+        // Clean resets sprite, grey colour, corner colour and all three stars before the new state
+        // is painted.
         Clean();
 
         this.levelData = levelData;
@@ -256,6 +260,7 @@ public class LevelButton : MonoBehaviour, IButtonSelectListenner, ICleanable
         isSelected = currentLevel == level;
         if (isSelected)
         {
+            StopAllCoroutines();
             if (gameObject.active) StartCoroutine(PopUp());
 
             MenuController.Instance.currentSelectedLevelButtons[(int)mode] = _transform;

@@ -536,9 +536,10 @@ public class LevelButtonManager : MonoBehaviour, ICleanable, IOnButtonSelected
     public void SetHolder(GameMode mode)
     {
         currentGameMode = mode;
+        StopAllCoroutines();
 
         // Every other holder slides out, including ones already hidden, which are activated only
-        // by ShowHolder.
+        // by ShowHolder. A slide still running from an earlier switch is stopped first.
         for (int i = 0; i < holders.Length; i++)
         {
             if (i != (int)mode) StartCoroutine(HideHolder(holders[i]));

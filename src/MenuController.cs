@@ -498,8 +498,8 @@ public class MenuController : MonoBehaviour, OnBack, ICleanable
             StartCoroutine(ShowTitle(currentSelectedMode));
             chapterHeight = 525f;
             HandPointer.Instance.SetPos(currentSelectedLevelButtons[0], GameMode.normal);
-            SetUpModeInfo(GameMode.normal);
             levelButtonManager.SetHolder(GameMode.normal);
+            SetUpModeInfo(GameMode.normal);
             comingSoonPanel.active = true;
             SoundManager.Instance.ChangeMusic(SFX.theme, 0.2f);
         }

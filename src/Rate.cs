@@ -68,6 +68,7 @@ public class Rate : MonoBehaviour, OnBack
 
         // Reset after SelectStar(-1) so Submit does nothing until a star is picked.
         selectedIndex =-1;
+        openRateTime = System.DateTime.MinValue;
         
         this.isTypeOfExit = isTypeOfExit;
         if(isTypeOfExit)
@@ -208,7 +209,8 @@ public class Rate : MonoBehaviour, OnBack
     private System.DateTime openRateTime;
     private void OnApplicationFocus(bool focus)
     {
-        if(IsActive()){
+        // Only a store visit opened from this popup counts; MinValue means none was made.
+        if(IsActive() && openRateTime != System.DateTime.MinValue){
             if (focus)
             {
                 // Focus returning within 2 seconds of opening the store is treated as the store

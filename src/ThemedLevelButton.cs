@@ -26,11 +26,11 @@ public class ThemedLevelButton : LevelButton
     {
         int ts = PrefInfo.GetTotalStarForLevel(levelData.level, mode);
         bool _isUnlocked = PrefInfo.IsThisLevelUnlocked(levelData.level, mode);
-        bool _isLatest = PrefInfo.GetSelectedLevel(mode) == level || PrefInfo.IsThisLevelUnlocked(level - 1, mode);
+        bool _isLatest = PrefInfo.GetSelectedLevel(mode) == levelData.level || PrefInfo.IsThisLevelUnlocked(levelData.level - 1, mode);
 
-        // If the star count, unlock state and latest state are unchanged, this returns without
-        // redrawing. canReInit records whether a redraw happened.
-        if (ts == totalStar && this.isUnlocked == _isUnlocked && _isLatest == isLatest)
+        // If the star count, unlock state and latest state are unchanged and Clean has not run
+        // since, this returns without redrawing. canReInit records whether a redraw happened.
+        if (isInit && ts == totalStar && this.isUnlocked == _isUnlocked && _isLatest == isLatest)
         {
             canReInit = false;
             return;

@@ -87,5 +87,9 @@ public class DailyTests
         Assert.Contains("READY", Label(day, "statusText"));
         Assert.False(Scenes.Get<GameObject>(day, "timePanel").activeSelf);
         Assert.True(Scenes.Get<GameObject>(day, "statePanel").activeSelf);
+
+        // A locked day's button set up again for day one draws day one.
+        Days[5].SetUp(Days[0].levelData, MenuController.Instance.levelButtonManager, Color.white, GameMode.challenge);
+        Assert.Equal("<size=10>day</size>\n1", Label(Days[5], "levelText"));
     }
 }

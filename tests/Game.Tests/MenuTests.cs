@@ -33,6 +33,10 @@ public class MenuTests
         Assert.Equal(controller.themeMaterials[0].color, Panel(2));
         Assert.Equal(new[] { true, true, false }, Stars(2).Select(s => s.activeSelf));
         Assert.Equal(controller.themeMedalColors[0], Stars(2)[0].GetComponent<Image>().color);
+        buttons[1].Clean();
+        buttons[1].SetUp(buttons[1].levelData, grid, controller.themeMaterials[0].color, GameMode.normal);
+        Assert.Equal(controller.themeMaterials[0].color, Panel(2));
+        Assert.Equal(new[] { true, true, false }, Stars(2).Select(s => s.activeSelf));
         Assert.Equal(controller.themeMaterials[1].color, Panel(31));
         Assert.Equal(Color.gray, Panel(32));
         Assert.Same(buttons[30].transform, HandPointer.Instance.transform.parent);

@@ -47,7 +47,10 @@ public class ModeTests
             Play.Boot(folder => FinishNormal(190));
             Menu.LeftButton();
             Play.Until(() => Menu.currentSelectedMode == GameMode.hardest);
+            Menu.levelButtonManager.SetHolder(GameMode.normal);
+            Menu.levelButtonManager.SetHolder(GameMode.hardest);
             Play.Frames(1f);
+            Assert.True(Scenes.Get<Transform[]>(Menu.levelButtonManager, "holders")[1].gameObject.activeSelf);
             Assert.Equal(GameMode.hardest, Menu.currentSelectedMode);
             Assert.True(Scenes.Get<Transform[]>(Menu, "titles")[1].gameObject.activeSelf);
             var locks = Menu.levelButtonManager.chapterLockPanels;
@@ -91,6 +94,12 @@ public class ModeTests
             Image[] dots = Scenes.Get<Image[]>(events, "dots");
             Assert.Equal(new[] { 0.3f, 1f, 0.3f }, Array.ConvertAll(dots, d => d.canvasAlpha));
             Assert.Equal(-200f, Scenes.Get<RectTransform>(events, "holder").localPosition.x);
+            events.OnLeft();
+            events.OnRight();
+            Play.Frames(1f);
+            Assert.Equal(0f, Scenes.Get<RectTransform>(events, "holder").localPosition.x);
+            events.OnRight();
+            Play.Frames(1f);
             events.SelectEvent();
             Assert.Equal((GameMode.christmas, "christmasButton"), (Menu.currentEvent, Shown()));
 

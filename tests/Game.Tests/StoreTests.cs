@@ -89,6 +89,11 @@ public class StoreTests
         Play.Boot();
         Rate rate = Scenes.Get<Rate>(GameController.Instance, "rate");
         rate.Active(false);
+        Engine.SendToAll("OnApplicationFocus", false);
+        Engine.SendToAll("OnApplicationFocus", true);
+        Play.Frames(0.5f);
+        Assert.True(rate.IsActive());
+        Assert.Equal(0, PlayerPrefs.GetInt("Rate"));
         rate.SelectStar(2);
         Assert.Equal("NOT THAT GOOD", Scenes.Get<Text>(rate, "rateText").text);
         rate.Submit();
