@@ -23,11 +23,16 @@ public class CloudSavingController : MonoBehaviour
     }
 
     /// <summary>
-    /// Graph "/me" callback; it expects "id" and "name" in the result dictionary.
+    /// Graph "/me" callback; without "id" and "name" in the result it shows the connection message.
     /// </summary>
     void APICallback(Facebook.Unity.IGraphResult response)
     {
-
+        if (response.ResultDictionary == null || !response.ResultDictionary.ContainsKey("id") || !response.ResultDictionary.ContainsKey("name"))
+        {
+            Controller.Instance.messagePanel.Connection();
+            Controller.Instance.messagePanel.Active();
+            return;
+        }
         Controller.Instance.cloudSavingPanel.SetUp(response.ResultDictionary["id"].ToString(), response.ResultDictionary["name"].ToString());
 
     }

@@ -434,14 +434,13 @@ public class Controller : MonoBehaviour
     public void SetUpPlayerPassedData(string value)
     {
         Debug.Log("DONE SETTING Data");
-        // The daily variant below also falls back to this.json when parsing fails.
         this.hardestPlayerPassedTotal = GetValue(value, this.json);
     }
 
     public void SetUpPlayerPassedDataDaily(string value)
     {
         Debug.Log("DONE SETTING Data");
-        this.dailyPlayerPassedTotal = GetValue(value, this.json);
+        this.dailyPlayerPassedTotal = GetValue(value, this.json_daily);
     }
 
     /// <summary>

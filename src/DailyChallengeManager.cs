@@ -138,13 +138,13 @@ public class DailyChallengeManager : MonoBehaviour
         TimeSpan left = this.nextTime.Subtract(this.currentTime);
         this.timeLeft = (int)left.TotalSeconds;
         currentSelectedButton.RefreshTimer(this.timeLeft);
-        // Moves the clock forward locally each second; server time is fetched again only on pause.
+        // Moves the clock forward locally each second; server time is fetched again on resume.
         this.currentTime = this.currentTime.AddSeconds(1);
     }
 
     private void OnApplicationPause(bool pause)
     {
-        if (pause)
+        if (!pause)
         {
             StartCoroutine(MasterControl.Instance.GetRealTime((DateTime now) =>
             {

@@ -16,7 +16,7 @@ public class DataLoader : MonoBehaviour
         Data[] gameModeData = new Data[Controller.TOTAL_MODE];
         for (int e = 0; e < Controller.TOTAL_MODE; e++)
         {
-            Data data = new Data();
+            Data data = gameObject.AddComponent<Data>();
             GameMode gameMode = (GameMode)e;
             // Stops at the smaller of chapters times levels per chapter and the mode's total level
             // count.

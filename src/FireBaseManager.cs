@@ -129,7 +129,8 @@ public class FireBaseManager : MonoBehaviour
                 ConfigValue faceBookService = FirebaseRemoteConfig.GetValue("facebook_service");
                 Debug.Log("GET: " + faceBookService.StringValue);
                 // The value is comma separated: index 1 is the level and index 2 is the frequency.
-                // For example "OPEN,300,10" gives level 300 and frequency 10.
+                // For example "OPEN,300,10" gives level 300 and frequency 10; without index 2 the
+                // saved frequency stays.
                 if (!string.IsNullOrEmpty(faceBookService.StringValue) && faceBookService.StringValue.Contains("OPEN"))
                 {
                     PrefInfo.SetFacebookService(true);
@@ -138,7 +139,7 @@ public class FireBaseManager : MonoBehaviour
                     {
                         try
                         {
-                            int v = int.Parse(splitStr[2]);
+                            int v = splitStr.Length > 2 ? int.Parse(splitStr[2]) : PrefInfo.GetFacebookServiceFrequent();
                             int v2 = int.Parse(splitStr[1]);
                             PrefInfo.SetFacebookServiceFrequent(v);
                             PrefInfo.SetFacebookServiceLevel(v2);

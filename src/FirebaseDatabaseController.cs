@@ -159,8 +159,8 @@ public class FirebaseDatabaseController : MonoBehaviour
 
         data.hardestModePhase = PrefInfo.GetHardestModePhase();
 
-        // Stored as a plain DateTime string, whose format follows the device culture.
-        data.nextLevelTime = PrefInfo.GetNextLevelTime(DateTime.Now).ToString();
+        // Stored in the round-trip form, which reads back the same under any device culture.
+        data.nextLevelTime = PrefInfo.GetNextLevelTime(DateTime.Now).ToString("o");
 
         data.likeFanpage = PlayerPrefs.GetInt("LikeFanPage", 0) == 0 ? false : true;
         data.shareGame = PlayerPrefs.GetInt("ShareGame", 0) == 0 ? false : true;

@@ -137,15 +137,14 @@ public class GameLoader : MonoBehaviour
         float timer = 0;
         while (async.progress < 0.9f)
         {
-            // The timer counts frames at a fixed 0.016 s each rather than real time, so about 94
-            // frames meet the 1.5 s minimum no matter the frame rate.
-            timer += 0.016f;
+            // The timer adds each frame's time, so the 1.5 s minimum holds at any frame rate.
+            timer += Time.deltaTime;
             yield return null;
         }
 
         while (timer < 1.5f)
         {
-            timer += 0.016f;
+            timer += Time.deltaTime;
             yield return null;
         }
 

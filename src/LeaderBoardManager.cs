@@ -48,10 +48,11 @@ public class LeaderBoardManager : MonoBehaviour
     }
     public Texture2D getScreenshot()
     {
-        // Create a 2D texture that is 1024x700
-        Texture2D screenshotTexture = new Texture2D(1024, 700);
-        // Integer division: for a screen width under 1024 the read height is 0.
-        screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, (Screen.width / 1024) * 700), 0, 0);
+        // Create a 2D texture as wide as the screen, in the 1024x700 proportion
+        int height = Screen.width * 700 / 1024;
+        Texture2D screenshotTexture = new Texture2D(Screen.width, height);
+        screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, height), 0, 0);
+        screenshotTexture.Apply();
         return screenshotTexture;
     }
 

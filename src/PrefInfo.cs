@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class PrefInfo
@@ -34,6 +35,7 @@ public class PrefInfo
         try
         {
             bool usingAd = IsUsingAd();
+            DateTime nextLevelTime = ParseTime(data.nextLevelTime);
 
             PlayerPrefs.DeleteAll();
 
@@ -51,7 +53,7 @@ public class PrefInfo
                 SetAd(usingAd);
             }
 
-            SetNextLevelTime(DateTime.Parse(data.nextLevelTime));
+            SetNextLevelTime(nextLevelTime);
             SetHardestModePhase(data.hardestModePhase);
             if (data.didReceiveXMasPresent == true)
             {
@@ -162,12 +164,21 @@ public class PrefInfo
         {
             SetNextLevelTime(now.AddHours(Controller.dailyWaitTime));
         }
-        return DateTime.Parse(PlayerPrefs.GetString("Next_Level_Time", now.AddHours(Controller.dailyWaitTime).ToString()));
+        return ParseTime(PlayerPrefs.GetString("Next_Level_Time", now.AddHours(Controller.dailyWaitTime).ToString("o")));
     }
     public static DateTime SetNextLevelTime(DateTime time)
     {
-        PlayerPrefs.SetString("Next_Level_Time", time.ToString());
+        PlayerPrefs.SetString("Next_Level_Time", time.ToString("o"));
         return time;
+    }
+    private static DateTime ParseTime(string time)
+    {
+        DateTime parsed;
+        if (DateTime.TryParseExact(time, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out parsed) || DateTime.TryParse(time, out parsed))
+        {
+            return parsed;
+        }
+        return DateTime.Parse(time, CultureInfo.InvariantCulture);
     }
     #region FacebookService
     public static DateTime GetLastLevelTime()
@@ -176,11 +187,11 @@ public class PrefInfo
         {
             SetLastLevelTime(MasterControl.Instance.GetTime());
         }
-        return DateTime.Parse(PlayerPrefs.GetString("Last_Level_Time", MasterControl.Instance.GetTime().ToString()));
+        return ParseTime(PlayerPrefs.GetString("Last_Level_Time", MasterControl.Instance.GetTime().ToString("o")));
     }
     public static void SetLastLevelTime(DateTime time)
     {
-        PlayerPrefs.SetString("Last_Level_Time", time.ToString());
+        PlayerPrefs.SetString("Last_Level_Time", time.ToString("o"));
     }
     public static void SetFacebookService(bool state)
     {

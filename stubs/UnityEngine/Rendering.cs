@@ -31,6 +31,10 @@ namespace UnityEngine
         {
             throw new NotSupportedException("There is no screen to read pixels from.");
         }
+
+        public void Apply()
+        {
+        }
     }
 
     public class Renderer : Component

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -121,7 +122,25 @@ public class CloudTests
             Assert.True(PrefInfo.SetDataFromSave(save));
             Assert.Equal(after, PrefInfo.IsUsingAd());
         }
-        save.nextLevelTime = "not a date";
-        Assert.False(PrefInfo.SetDataFromSave(save));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            save.nextLevelTime = new DateTime(2031, 3, 14, 5, 6, 7).ToString();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(PrefInfo.SetDataFromSave(save));
+            Assert.Equal(new DateTime(2031, 3, 14, 5, 6, 7), PrefInfo.GetNextLevelTime(DateTime.Now));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        PrefInfo.SetLevelFinished(3, GameMode.normal);
+        foreach (string bad in new[] { "not a date", "" })
+        {
+            save.nextLevelTime = bad;
+            Assert.False(PrefInfo.SetDataFromSave(save));
+            Assert.True(PrefInfo.IsThisLevelUnlocked(3, GameMode.normal));
+        }
     }
 }

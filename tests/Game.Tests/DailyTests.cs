@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +21,7 @@ public class DailyTests
     {
         DateTime server = new DateTime(2031, 3, 4, 5, 6, 7, DateTimeKind.Utc);
         NotificationManager.Scheduled.Clear();
-        using (new TimeServer(server))
+        using (TimeServer clock = new TimeServer(server))
         {
             Play.Boot(folder => ModeTests.FinishNormal(161));
             MenuController.Instance.RightButton();
@@ -48,6 +50,13 @@ public class DailyTests
             Play.Frames(2f);
             Assert.Matches(@"^23:59:5\d$", first);
             Assert.True(string.CompareOrdinal(Label(Days[1], "timeText"), first) < 0);
+            Engine.SendToAll("OnApplicationPause", true);
+            Stopwatch away = Stopwatch.StartNew();
+            Play.Until(() => away.ElapsedMilliseconds > 500);
+            clock.Date = server.AddHours(3);
+            Engine.SendToAll("OnApplicationPause", false);
+            Play.Until(() => Label(Days[1], "timeText").StartsWith("20:"));
+            Assert.Matches(@"^20:59:\d\d$", Label(Days[1], "timeText"));
             Days[1].Select();
             MessagePanel message = Controller.Instance.messagePanel;
             Assert.Equal("This level will be available in", Scenes.Get<Text>(message, "header").text);
@@ -87,5 +96,23 @@ public class DailyTests
         Assert.Contains("READY", Label(day, "statusText"));
         Assert.False(Scenes.Get<GameObject>(day, "timePanel").activeSelf);
         Assert.True(Scenes.Get<GameObject>(day, "statePanel").activeSelf);
+
+        Controller.Instance.json_daily = "[\"7/9\"]";
+        Controller.Instance.SetUpPlayerPassedDataDaily("broken");
+        Assert.Equal(new[] { "7/9" }, Controller.Instance.dailyPlayerPassedTotal);
+
+        DateTime next = new DateTime(2031, 3, 14, 5, 6, 7);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            PrefInfo.SetNextLevelTime(next);
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(next, PrefInfo.GetNextLevelTime(DateTime.Now));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
