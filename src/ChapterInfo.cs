@@ -71,17 +71,17 @@ public class ChapterInfo : MonoBehaviour, ICleanable
         }
 
        
-        int total2 = 0;
+        int unlockedCount = 0;
         try {
             for (int i = 0; i < levels.Count; i++)
             {
-                if (levels[i].isUnlocked == true) total2++;
+                if (levels[i].isUnlocked == true) unlockedCount++;
             }
         } catch { }
         
 
         // Marked complete once the number of unlocked buttons reaches the chapter size.
-        if (total2 >= Controller.GetTotalLevelPerChapter(mode))
+        if (unlockedCount >= Controller.GetTotalLevelPerChapter(mode))
         {
             completedMark.active = true;
         }
@@ -142,20 +142,20 @@ public class ChapterInfo : MonoBehaviour, ICleanable
         }
 
        
-        int total2 = 0;
+        int unlockedCount = 0;
 
 
         try
         {
             for (int i = 0; i < levels.Count; i++)
             {
-                if (levels[i].isUnlocked == true) total2++;
+                if (levels[i].isUnlocked == true) unlockedCount++;
             }
         }
         catch { }
 
 
-        if (total2 >= Controller.GetTotalLevelPerChapter(mode))
+        if (unlockedCount >= Controller.GetTotalLevelPerChapter(mode))
         {
             completedMark.active = true;
         }

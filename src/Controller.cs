@@ -294,8 +294,8 @@ public class Controller : MonoBehaviour
             Debug.Log("CANCEL ERROR 4104124");
         }
 
-        string[] txt1 = new string[3] { "It has been a while", "Did you finish the game?", "Cut it now" };
-        string[] txt2 = new string[3] { "Where are you?", "Or just get bored?", "Cut it down" };
+        string[] titles = new string[3] { "It has been a while", "Did you finish the game?", "Cut it now" };
+        string[] messages = new string[3] { "Where are you?", "Or just get bored?", "Cut it down" };
 
         DateTime strikeDate = DateTime.Now.AddMinutes(Controller.remindPlayTime);
         double startTime = 0;
@@ -306,7 +306,7 @@ public class Controller : MonoBehaviour
             startTime = (12 - strikeDate.Hour) * 60;
         }
 
-        LocalNotificationManager.Instance.Set(10, TimeSpan.FromMinutes(Controller.remindPlayTime + startTime), txt1[(UnityEngine.Random.Range(0, txt1.Length))], txt2[(UnityEngine.Random.Range(0, txt2.Length))], new Color(1, 1, 1), NotificationIcon.Event);
+        LocalNotificationManager.Instance.Set(10, TimeSpan.FromMinutes(Controller.remindPlayTime + startTime), titles[(UnityEngine.Random.Range(0, titles.Length))], messages[(UnityEngine.Random.Range(0, messages.Length))], new Color(1, 1, 1), NotificationIcon.Event);
     }
 
     public void PrepareGame(LevelData levelData)

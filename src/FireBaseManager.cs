@@ -139,10 +139,10 @@ public class FireBaseManager : MonoBehaviour
                     {
                         try
                         {
-                            int v = splitStr.Length > 2 ? int.Parse(splitStr[2]) : PrefInfo.GetFacebookServiceFrequent();
-                            int v2 = int.Parse(splitStr[1]);
-                            PrefInfo.SetFacebookServiceFrequent(v);
-                            PrefInfo.SetFacebookServiceLevel(v2);
+                            int frequency = splitStr.Length > 2 ? int.Parse(splitStr[2]) : PrefInfo.GetFacebookServiceFrequent();
+                            int serviceLevel = int.Parse(splitStr[1]);
+                            PrefInfo.SetFacebookServiceFrequent(frequency);
+                            PrefInfo.SetFacebookServiceLevel(serviceLevel);
                         }
                         catch
                         {
@@ -314,7 +314,7 @@ public class FireBaseManager : MonoBehaviour
     {
         Debug.Log("Fetching data...");
         text.text = "FETCHING...";
-        Debug.LogFormat("Firebase init 3", new object[] { });
+        Debug.LogFormat("Firebase init 3");
         FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(task =>
         {
             result = FirebaseRemoteConfig.Info.LastFetchStatus;

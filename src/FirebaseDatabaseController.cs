@@ -129,11 +129,11 @@ public class FirebaseDatabaseController : MonoBehaviour
 
     IEnumerator WaitForMessage()
     {
-        var o = Controller.Instance.messagePanel.gameObject;
+        var messagePanel = Controller.Instance.messagePanel.gameObject;
         // The short wait lets the message panel be shown before its active state is polled.
         yield return new WaitForSeconds(0.5f);
 
-        while (o.activeSelf)
+        while (messagePanel.activeSelf)
         {
             yield return null;
         }

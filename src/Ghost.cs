@@ -18,7 +18,7 @@ public class Ghost : Star
         yield return new WaitForSeconds(0.8f);
         
 
-        Vector3 toScale = new Vector3(0f, 0.034f);
+        Vector3 riseStep = new Vector3(0f, 0.034f);
 
         float timer = 2f;
 
@@ -30,7 +30,7 @@ public class Ghost : Star
 
             // Moves by a fixed step each frame, so the height reached over the 2 s depends on
             // frame rate.
-            _transform.localPosition += toScale;
+            _transform.localPosition += riseStep;
 
             yield return null;
         }

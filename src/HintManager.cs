@@ -132,8 +132,8 @@ public class HintManager : MonoBehaviour
             // stored per-level hint step.
             if (ad && selectedLevelMap.levelData.mode.Equals(GameMode.challenge))
             {
-                int minutes = PrefInfo.GetLevelSingleHint(selectedLevelMap.levelData.level, selectedLevelMap.levelData.mode);
-                minutes = PrefInfo.SetLevelSingleHint(selectedLevelMap.levelData.level, selectedLevelMap.levelData.mode, minutes + 1);
+                int hintIndex = PrefInfo.GetLevelSingleHint(selectedLevelMap.levelData.level, selectedLevelMap.levelData.mode);
+                hintIndex = PrefInfo.SetLevelSingleHint(selectedLevelMap.levelData.level, selectedLevelMap.levelData.mode, hintIndex + 1);
             }
             //Show Hint
             if (selectedLevelMap.ShowHint())

@@ -64,12 +64,12 @@ public class Slicer2DLinearController : MonoBehaviour {
             // collision points give a bigger push. Pieces without one are skipped.
             if (addForce) {
                 float sliceAngle = Vector2f.Atan2(slice.B, slice.A);
-                foreach ( Slice2D temp_item in slicesResult ) {
-                    foreach ( GameObject obj in temp_item.gameObjects ) {
+                foreach ( Slice2D sliceResult in slicesResult ) {
+                    foreach ( GameObject obj in sliceResult.gameObjects ) {
                         Rigidbody2D rb = obj.GetComponent<Rigidbody2D>();
                         if ((rb)) {
-                            foreach ( Vector2f temp_item3 in temp_item.collisions ) {
-                                rb.AddForceAtPosition(new Vector2(Mathf.Cos(sliceAngle) * addForceAmount, Mathf.Sin(sliceAngle) * addForceAmount), temp_item3.Get());
+                            foreach ( Vector2f collisionPoint in sliceResult.collisions ) {
+                                rb.AddForceAtPosition(new Vector2(Mathf.Cos(sliceAngle) * addForceAmount, Mathf.Sin(sliceAngle) * addForceAmount), collisionPoint.Get());
                             }
                         }
                     }
