@@ -30,7 +30,7 @@ public class Collector : MonoBehaviour, ICleanable
     {
 
         // Exact type match: only LevelMap_Mode2 itself counts mass, not subclasses.
-        if (((object)selectedLevelMap).GetType().Equals(typeof(LevelMap_Mode2)) && collision.CompareTag("Block"))
+        if (selectedLevelMap.GetType().Equals(typeof(LevelMap_Mode2)) && collision.CompareTag("Block"))
         {
             Block block = collision.GetComponent<Block>();
             // Scaled by 100 so the ratio below reads as a percentage. If the map total holds raw

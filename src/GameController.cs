@@ -572,7 +572,7 @@ public class GameController : MonoBehaviour, OnBack, IOnLevelFinished, ICleanabl
         }
         else if (selectedLevelData.mode.Equals(GameMode.hardest))
         {
-            countHint = countHint = Random.RandomRange(11, 16);
+            countHint = Random.RandomRange(11, 16);
         }
     }
 

@@ -54,8 +54,8 @@ public class Laser : MonoBehaviour
     {
         points.Clear();
         bounce = 0;
-        reflectPos = (Vector2)_transform.position;
-        reflectVector = (Vector2)_transform.right;
+        reflectPos = _transform.position;
+        reflectVector = _transform.right;
         points.Add(reflectPos);
         Collider2D col = null;
         do

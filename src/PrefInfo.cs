@@ -24,7 +24,7 @@ public class PrefInfo
     }
     public static GameMode GetSelectedEvent()
     {
-        return (GameMode)PlayerPrefs.GetInt("SelectedEvent", (int)0);
+        return (GameMode)PlayerPrefs.GetInt("SelectedEvent", 0);
     }
     public static void SetSelectedEvent(GameMode mode)
     {
@@ -404,7 +404,7 @@ public class PrefInfo
     public static int GetTotalFinishedLevel(GameMode mode)
     {
         int count = 0;
-        for (int i = 0 + 1; i <= Controller.GetTotalLevel(mode); i++)
+        for (int i = 1; i <= Controller.GetTotalLevel(mode); i++)
         {
             if (IsThisLevelUnlocked(i, mode))
             {
@@ -458,7 +458,7 @@ public class PrefInfo
     public static int GetTotalStarForChapter(int chapter, GameMode mode)
     {
         int total = 0;
-        for (int i = 0 + 1; i <= Controller.GetTotalLevelPerChapter(mode); i++)
+        for (int i = 1; i <= Controller.GetTotalLevelPerChapter(mode); i++)
         {
             total += GetTotalStarForLevel((chapter - 1) * Controller.GetTotalLevelPerChapter(mode) + i, mode);
         }
@@ -467,7 +467,7 @@ public class PrefInfo
     public static int GetTotalStar(GameMode mode)
     {
         int total = 0;
-        for (int i = 0 + 1; i <= Controller.GetTotalChapter(mode); i++)
+        for (int i = 1; i <= Controller.GetTotalChapter(mode); i++)
         {
             total += GetTotalStarForChapter(i, mode);
         }

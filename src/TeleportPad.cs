@@ -154,7 +154,7 @@ public class TeleportPad : MonoBehaviour
         // The object is turned dynamic again and pushed out with an impulse of 5 along the pad's
         // up axis.
         rb.isKinematic = false;
-        rb.AddForce((Vector2)(_transform.up * 5f), ForceMode2D.Impulse);
+        rb.AddForce(_transform.up * 5f, ForceMode2D.Impulse);
 
         yield return null;
 
