@@ -13,19 +13,18 @@ public class Slicer2DLinearController : MonoBehaviour {
         private bool mouseDown = false;
         public void OnRenderObject () {
             // Draws only during a drag, with a 0.5 square marking each endpoint.
-            if (!(drawSlicer)) {
+            if (!drawSlicer) {
                 return;
             }
-            if ((mouseDown)) {
+            if (mouseDown) {
                 Max2D.SetBorder(true);
                 Max2D.SetSmooth(true);
-                Max2D.SetLineWidth((lineWidth * 0.5f));
+                Max2D.SetLineWidth(lineWidth * 0.5f);
                 Max2D.SetColor(slicerColor);
                 Max2D.DrawLineSquare(linearPair.A, 0.5f, zPosition);
                 Max2D.DrawLineSquare(linearPair.B, 0.5f, zPosition);
                 Max2D.DrawLine(linearPair.A, linearPair.B, zPosition);
             }
-            return;
         }
         public void LateUpdate () {
             // Holds only a slice released in this frame.
@@ -44,7 +43,7 @@ public class Slicer2DLinearController : MonoBehaviour {
             }
             // Release is seen as a drag flag still set while the button is up, so each drag slices
             // exactly once.
-            if ((((mouseDown) && (!(Input.GetMouseButton(0)))))) {
+            if (mouseDown && !Input.GetMouseButton(0)) {
                 mouseDown = false;
                 if (GameController.Instance.levelGenerator.selectedLevelMap.CanSlice()) {
                     LinearSlice(linearPair);
@@ -53,7 +52,6 @@ public class Slicer2DLinearController : MonoBehaviour {
                 }
                 linearEvents.Add(linearPair);
             }
-            return;
         }
         private void LinearSlice ( Pair2f slice ) {
             List<Slice2D> slicesResult = Slicer2D.LinearSliceAll(slice, null);
@@ -67,7 +65,7 @@ public class Slicer2DLinearController : MonoBehaviour {
                 foreach ( Slice2D sliceResult in slicesResult ) {
                     foreach ( GameObject obj in sliceResult.gameObjects ) {
                         Rigidbody2D rb = obj.GetComponent<Rigidbody2D>();
-                        if ((rb)) {
+                        if (rb) {
                             foreach ( Vector2f collisionPoint in sliceResult.collisions ) {
                                 rb.AddForceAtPosition(new Vector2(Mathf.Cos(sliceAngle) * addForceAmount, Mathf.Sin(sliceAngle) * addForceAmount), collisionPoint.Get());
                             }
@@ -75,6 +73,5 @@ public class Slicer2DLinearController : MonoBehaviour {
                     }
                 }
             }
-            return;
         }
 }
