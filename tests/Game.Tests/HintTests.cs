@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J7, J8 and J9: hints, skips and ads as a player reaches them in a level.
+/// Hints, skips and ads as a player reaches them in a level.
 /// </summary>
 public class HintTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20: the level objects of the host's gadget and laser layouts, played through the game.
+/// The level objects of the host's gadget and laser layouts, played through the game.
 /// </summary>
 public class LevelObjectTests
 {

@@ -57,7 +57,7 @@ public static class PlayLevel
 }
 
 /// <summary>
-/// J5 and J6: playing a level from the menu, its result and what follows; then the rules they rest on.
+/// Playing a level from the menu, its result and what follows; then the rules they rest on.
 /// </summary>
 public class PlayTests
 {
